@@ -169,10 +169,11 @@ public class InfGameCenter : MonoBehaviour
 
 	/// <summary>
 	/// Scores sent while the player is signed out of Google, or while the Amazon service is not
-	/// ready, are dropped, not queued. Game Center is not covered here.
+	/// ready, are dropped, not queued. Game Center gets them through newUpdateLeaderboards.
 	/// </summary>
 	public void UpdateLeaderboards(int score, int distance, int kills, int timeSurvived)
 	{
+		newUpdateLeaderboards(kills, distance);
 		//We use Highest Score, Most Kills, BestDistance, TimeSurvived
 		if (Global.en_publisher == PublisherType.Google) {
 			if(GooglePlayGames.PlayGamesPlatform.Instance.IsAuthenticated() != true){
@@ -243,6 +244,14 @@ public class InfGameCenter : MonoBehaviour
 
 		if (QuestManager.currentLevel == QuestManager.Quest.QuestLevel.TitanSpine) {
 			GameCenterBinding.reportScore(distance, "tsdist");		
+		}
+
+		if (QuestManager.currentLevel == QuestManager.Quest.QuestLevel.DragonsHold) {
+			GameCenterBinding.reportScore(distance, "dhdist");
+		}
+
+		if (QuestManager.currentLevel == QuestManager.Quest.QuestLevel.KingTomb) {
+			GameCenterBinding.reportScore(distance, "ktdist");
 		}
 	}
 

@@ -261,7 +261,7 @@ public class MapLocation : MonoBehaviour
 		tweenParams.Add("oncomplete", "DaggerDropped");
 		iTween.MoveTo(dagger.gameObject, tweenParams);
 		tweenParams.Clear();
-		tweenParams.Add("rotation", this.daggerDropLocation.rotation);
+		tweenParams.Add("rotation", this.daggerDropLocation.eulerAngles);
 		tweenParams.Add("easetype", iTween.EaseType.linear);
 		tweenParams.Add("time", 0.35f);
 		iTween.RotateTo(dagger.gameObject, tweenParams);

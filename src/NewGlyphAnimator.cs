@@ -114,7 +114,7 @@ public class NewGlyphAnimator : MonoBehaviour {
 		
 		
 		if(glyphGroups.Count == 0 || CurrentGlyph == null) {
-			waveManager.currentSwipeType = SwipeType.None;
+			waveManager.currentSwipeType = (int)InputManager.SwipeType.None;
 			return;
 		}
 		
@@ -136,13 +136,13 @@ public class NewGlyphAnimator : MonoBehaviour {
 		
 		// A swipe arriving with no glyph left to resolve stays in currentSwipeType until a glyph
 		// is available.
-		if(waveManager.currentSwipeType == SwipeType.None || lastGlyphSwiped == glyphGroups.Count - 1) {
+		if(waveManager.currentSwipeType == (int)InputManager.SwipeType.None || lastGlyphSwiped == glyphGroups.Count - 1) {
 			return;
 		}
 		
 		// check if you swipe the right direction
-		if(waveManager.currentSwipeType == (SwipeType) CurrentGlyph.glyphDirection) {
-			waveManager.currentSwipeType = SwipeType.None;
+		if(waveManager.currentSwipeType == (int)(InputManager.SwipeType) CurrentGlyph.glyphDirection) {
+			waveManager.currentSwipeType = (int)InputManager.SwipeType.None;
 			
 			// Keeps the reference because CurrentGlyph moves to the next glyph once
 			// lastGlyphSwiped is incremented.
@@ -159,7 +159,7 @@ public class NewGlyphAnimator : MonoBehaviour {
 			playmakerEffect.SendEvent("SwipeFlash");
 			SoundsAndEffects.s.audio.PlayOneShot(SoundsAndEffects.s.randomPerfectSwipes[Random.Range(0, SoundsAndEffects.s.randomPerfectSwipes.Length)]);
 		} else {
-			waveManager.currentSwipeType = SwipeType.None;
+			waveManager.currentSwipeType = (int)InputManager.SwipeType.None;
 			CurrentGlyph.SetDisplayMode(false);
 			StatisticsManager.statisticsManager.ScoreFailed();
 			waveManager.SpawnLightningBolt();

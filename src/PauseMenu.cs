@@ -21,7 +21,7 @@ public class PauseMenu : MonoBehaviour {
 	}
 	
 	public void PauseButton() {
-		if(StatisticsManager.waveManager.waveState == WaveManager.BattleState.INACTIVE) return;
+		if(StatisticsManager.waveManager.waveState == WaveManager.WaveState.HeroDeath) return;
 		
 		if(!paused) {
             savedTimeScale = Time.timeScale;

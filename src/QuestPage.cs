@@ -6,6 +6,7 @@ public class QuestPage : MonoBehaviour {
 	public SpriteText currentLevel2;
 	public SpriteText questsText;
 	public Renderer[] crosses;
+	private Renderer[] originalCrosses;
 	
 	public int testCrossCount = 11;
 	public int testCrossCompleted = 7;
@@ -22,6 +23,8 @@ public class QuestPage : MonoBehaviour {
 		}
 		testCrossCompleted = QuestManager.CrossesForCurrentLevel;
 		testCrossCount = QuestManager.playerLevels[QuestManager.CurrentPlayerLevel - 1].crossRequirement;
+		if(originalCrosses == null) { originalCrosses = crosses.Clone() as Renderer[]; }
+		crosses = originalCrosses.Clone() as Renderer[];
 		if(testCrossCount % 2 == 0) {
 			System.Collections.Generic.List<Renderer> temp = new System.Collections.Generic.List<Renderer>(30);
 			for(int i = 7; i < 30; i++) { temp.Add(crosses[i]); }

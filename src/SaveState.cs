@@ -1089,7 +1089,7 @@ public class SaveState : MonoBehaviour {
         unlockedHavenWood = P31Prefs.GetInt("UnlockedHavenWood", 0) == 1;
         unveiledHavenWood = P31Prefs.GetInt("UnveiledHavenWood", 0) == 1;
         caravanHavenWood = P31Prefs.GetInt("CaravanHavenWood", 0) == 1;
-        havenWoodLongestDistance = P31Prefs.GetInt("HavenWoodLongestdistance", 0);
+        havenWoodLongestDistance = P31Prefs.GetInt("HavenWoodLongestDistance", 0);
 
         unlockedKrakenReach = P31Prefs.GetInt("UnlockedKrakenReach", 0) == 1;
         unveiledKrakenReach = P31Prefs.GetInt("UnveiledKrakenReach", 0) == 1;

@@ -6,7 +6,8 @@ public class StatsPage : MonoBehaviour {
 		string text = string.Empty;
 		text += WaveManager.SecondsToTime(SaveState.TotalTimePlayed) + '\n';
 		text += SaveState.TotalInvadersKilled + "\n";
-		int longest = Mathf.Max(P31Prefs.GetInt("LongestTimeCrowsLanding", 0), P31Prefs.GetInt("LongestTimeBurningSands", 0), P31Prefs.GetInt("LongestTimeFrostWindPass", 0));
+		int longest = 0;
+		foreach(string level in System.Enum.GetNames(typeof(QuestManager.Quest.QuestLevel))) { longest = Mathf.Max(longest, P31Prefs.GetInt("LongestTime" + level, 0)); }
 		text += WaveManager.SecondsToTime(longest) + '\n';
 		text += SaveState.TotalHailsSurivived + "\n";
 		text += SaveState.TotalCoinsLooted;

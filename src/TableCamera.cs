@@ -70,6 +70,7 @@ public class TableCamera : MonoBehaviour {
 	private bool tappedHelpScroll = false;
 
     private bool finishedFadingIntroScreen = false;
+    private bool fadingUpMusic = false;
 
     private float lastDelta;
     private float touchdownDelta;
@@ -273,23 +274,28 @@ public class TableCamera : MonoBehaviour {
 
         else if (IntroScreen.finished && !finishedFadingIntroScreen) {
             // This runs on the first frame after the intro only, because finishedFadingIntroScreen
-            // is set below.
+            // is set below. The music fade-up after it runs on every frame until it is done.
             mapReveal.BeginReveal();
             if (!musicLoop.isPlaying)
             {
                 musicLoop.Play();
             }
+            fadingUpMusic = true;
+            
+            UIManager.instance.enabled = true;
+            finishedFadingIntroScreen = true;
+        }
+
+        if (fadingUpMusic) {
             if (musicLoop.isPlaying && musicLoop.volume < SaveState.MusicVolume)
             {
                 musicLoop.volume += Time.deltaTime * 0.3f;
             }
-            if (musicLoop.volume > SaveState.MusicVolume)
+            if (musicLoop.volume >= SaveState.MusicVolume)
             {
                 musicLoop.volume = SaveState.MusicVolume;
+                fadingUpMusic = false;
             }
-            
-            UIManager.instance.enabled = true;
-            finishedFadingIntroScreen = true;
         }
 
         if (state == TableCameraState.ViewingTutorial) {

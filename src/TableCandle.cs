@@ -1,4 +1,3 @@
-using rpg;
 using UnityEngine;
 
 public class TableCandle : MonoBehaviour

@@ -1369,7 +1369,7 @@ public class WaveManager : MonoBehaviour
 			SaveState.TotalMetersWalked += Mathf.FloorToInt(heroController.DistanceTravelled) - distanceTravelledLastLife;
 			RegisterNewDistance(Mathf.FloorToInt(heroController.DistanceTravelled));
 			PlayerOwnTomb();
-			distanceTravelledLastLife = 0;
+			distanceTravelledLastLife = Mathf.FloorToInt(heroController.DistanceTravelled);
 			InfGameCenter.i.AFromHereToThere(SaveState.TotalMetersWalked / 10);
 			if (StatisticsManager.score > SaveState.HighScore)
 			{
@@ -1642,7 +1642,7 @@ public class WaveManager : MonoBehaviour
 
 	public void EditorDeleteComboMove()
 	{
-		if ((comboMoves.Length <= moveToDelete) | (moveToDelete < 0))
+		if ((comboMoves.Length <= comboMoveToDelete) | (comboMoveToDelete < 0))
 		{
 			return;
 		}
@@ -1652,7 +1652,7 @@ public class WaveManager : MonoBehaviour
 		{
 			list.Add(item);
 		}
-		list.Remove(comboMoves[moveToDelete]);
+		list.Remove(comboMoves[comboMoveToDelete]);
 		comboMoves = new WaveManagerMove[list.Count];
 		for (int j = 0; j < list.Count; j++)
 		{
