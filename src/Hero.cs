@@ -37,12 +37,12 @@ public class Hero : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Spends the head-start dragon once its flight is over.
+	/// Spends the head-start dragon once its flight is over; the first familiar is equipped again.
 	/// </summary>
 	public void DiscardUsedDragon()
 	{
 		int equipped = SaveState.EquippedFamiliar;
-		if (equipped <= 0 || equipped >= SaveState.familiars.Count)
+		if (equipped < 0 || equipped >= SaveState.familiars.Count)
 		{
 			return;
 		}

@@ -132,9 +132,9 @@ public class HeroController : MonoBehaviour
 				scrollingManager.heroRoot = Hero.hero.heroRoot;
 			}
 		}
-		// An owned head-start dragon carries the hero its statBonus metres (read by WaveManager.Start).
+		// An owned dragon familiar carries the hero its statBonus metres (read by WaveManager.Start).
 		int equipped = SaveState.EquippedFamiliar;
-		if (equipped > 0 && equipped < SaveState.familiars.Count)
+		if (equipped >= 0 && equipped < SaveState.familiars.Count)
 		{
 			SaveState.EquipmentIndexItem familiar = SaveState.familiars[equipped];
 			if (familiar.familiarType == SaveState.EquipmentIndexItem.FamiliarType.dragon && familiar.ItemOwned > 0)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 
@@ -7,8 +8,21 @@ public sealed class Play
 {
 	public readonly string DataDir = Directory.CreateTempSubdirectory("glyph-runner-test").FullName;
 
-	public string Run(params string[] commands)
+	// Each argument is a command or an array of commands.
+	public string Run(params object[] commands)
 	{
+		List<string> lines = new List<string>();
+		foreach(object command in commands)
+		{
+			if(command is string[] many)
+			{
+				lines.AddRange(many);
+			}
+			else
+			{
+				lines.Add((string)command);
+			}
+		}
 		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Example.dll") + "\"");
 		start.RedirectStandardInput = true;
 		start.RedirectStandardOutput = true;
@@ -16,7 +30,7 @@ public sealed class Play
 		start.Environment["GAME_DATA_DIR"] = DataDir;
 		using(Process process = Process.Start(start))
 		{
-			process.StandardInput.WriteLine(string.Join("\n", commands));
+			process.StandardInput.WriteLine(string.Join("\n", lines));
 			process.StandardInput.Close();
 			string output = process.StandardOutput.ReadToEnd();
 			process.WaitForExit();

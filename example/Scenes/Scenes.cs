@@ -8,6 +8,7 @@ public static partial class Scenes
 		Host.RegisterScene("Language", Language);
 		Host.RegisterScene("Intro", Intro);
 		Host.RegisterScene("LoadScreen_Static", LoadScreenStatic);
+		Host.RegisterScene("BrokenTable", BrokenTable);
 	}
 
 	static bool French

@@ -55,15 +55,6 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public Texture2D()
-		{
-		}
-
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
 	}
 
 	// Shader properties are kept by name; "_Color" is the main colour, "_MainTex" the main texture.
@@ -103,11 +94,6 @@ namespace UnityEngine
 		{
 			get { return GetTexture("_MainTex"); }
 			set { SetTexture("_MainTex", value); }
-		}
-
-		public bool HasProperty(string propertyName)
-		{
-			return colors.ContainsKey(propertyName) || floats.ContainsKey(propertyName) || textures.ContainsKey(propertyName);
 		}
 
 		public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
@@ -184,8 +170,6 @@ namespace UnityEngine
 	public class TrailRenderer : Renderer
 	{
 		public float time = 5f;
-		public float startWidth = 1f;
-		public float endWidth = 1f;
 	}
 
 	public class ParticleRenderer : Renderer
@@ -195,13 +179,10 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 	}
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center;
-		public Vector3 size = Vector3.one;
 	}
 
 	public class Camera : Behaviour
@@ -214,7 +195,6 @@ namespace UnityEngine
 		public float depth;
 		public int cullingMask = -1;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Color backgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public float[] layerCullDistances = new float[32];
 
@@ -280,17 +260,6 @@ namespace UnityEngine
 			float w = h * aspect;
 			Vector3 local = new Vector3(((position.x - p.x) / p.width * 2f - 1f) * w, ((position.y - p.y) / p.height * 2f - 1f) * h, position.z);
 			return transform.position + transform.rotation * local;
-		}
-
-		public Ray ScreenPointToRay(Vector3 position)
-		{
-			if (orthographic)
-			{
-				Vector3 o = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-				return new Ray(o, transform.rotation * Vector3.forward);
-			}
-			Vector3 through = ScreenToWorldPoint(new Vector3(position.x, position.y, 1f));
-			return new Ray(transform.position, through - transform.position);
 		}
 	}
 
@@ -362,15 +331,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void UnPause()
-		{
-			if (paused)
-			{
-				startTime = Time.time - pausedAt;
-				paused = false;
-			}
-		}
-
 		public void PlayOneShot(AudioClip clip)
 		{
 		}
@@ -409,7 +369,6 @@ namespace UnityEngine
 		public float length { get; internal set; }
 		public WrapMode wrapMode { get; set; }
 		public float weight { get; set; }
-		public int layer { get; set; }
 
 		public float speed
 		{
@@ -564,8 +523,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int GetClipCount() { return m_Animations.Length; }
-
 		// Starts queued states whose turn came while nobody looked.
 		internal void Resolve()
 		{
@@ -718,7 +675,6 @@ namespace UnityEngine
 		float startTime;
 
 		public bool isPlaying { get { return playing && (loop || Time.time - startTime < duration); } }
-		public bool isStopped { get { return !isPlaying; } }
 
 		public void Play(bool withChildren = true)
 		{
@@ -744,8 +700,6 @@ namespace UnityEngine
 				p.particleCount = 0;
 			}
 		}
-
-		public void Emit(int count) { particleCount += count; }
 
 		IEnumerable<ParticleSystem> Family(bool withChildren)
 		{

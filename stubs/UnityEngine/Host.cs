@@ -23,8 +23,6 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			PlayerPrefs.Forget();
-			Application.loadedLevelName = "";
-			Application.loadedLevel = -1;
 			QuitRequested = false;
 			Exceptions.Clear();
 		}

@@ -17,28 +17,10 @@ namespace UnityEngine
 		}
 
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-		public static Vector2 one { get { return new Vector2(1f, 1f); } }
-		public static Vector2 up { get { return new Vector2(0f, 1f); } }
-		public static Vector2 right { get { return new Vector2(1f, 0f); } }
 
 		public float magnitude { get { return Mathf.Sqrt(x * x + y * y); } }
 		public float sqrMagnitude { get { return x * x + y * y; } }
-		public Vector2 normalized
-		{
-			get
-			{
-				float m = magnitude;
-				return m > 1E-05f ? this / m : zero;
-			}
-		}
-
 		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
-		public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-		}
 
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
@@ -70,58 +52,30 @@ namespace UnityEngine
 			this.z = z;
 		}
 
-		public Vector3(float x, float y)
-		{
-			this.x = x;
-			this.y = y;
-			z = 0f;
-		}
-
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
 		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-		public static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
 		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
-		public static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
 		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
 		public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
 
-		public float this[int index]
+		public float magnitude { get { return Mathf.Sqrt(x * x + y * y + z * z); } }
+		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
+		public Vector3 normalized
 		{
-			get { return index == 0 ? x : index == 1 ? y : index == 2 ? z : throw new IndexOutOfRangeException("Invalid Vector3 index!"); }
-			set
+			get
 			{
-				if (index == 0) x = value;
-				else if (index == 1) y = value;
-				else if (index == 2) z = value;
-				else throw new IndexOutOfRangeException("Invalid Vector3 index!");
+				float m = magnitude;
+				return m > 1E-05f ? this / m : zero;
 			}
 		}
 
-		public float magnitude { get { return Mathf.Sqrt(x * x + y * y + z * z); } }
-		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
-		public Vector3 normalized { get { return Normalize(this); } }
-
-		public void Normalize() { this = Normalize(this); }
-		public void Set(float newX, float newY, float newZ) { x = newX; y = newY; z = newZ; }
-
-		public static Vector3 Normalize(Vector3 v)
-		{
-			float m = v.magnitude;
-			return m > 1E-05f ? v / m : zero;
-		}
-
-		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
 		public static Vector3 Cross(Vector3 a, Vector3 b)
 		{
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
-		public static float Angle(Vector3 from, Vector3 to)
-		{
-			return Mathf.Acos(Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f)) * Mathf.Rad2Deg;
-		}
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
 		{
 			t = Mathf.Clamp01(t);
@@ -137,8 +91,6 @@ namespace UnityEngine
 			}
 			return current + d / m * maxDistanceDelta;
 		}
-		public static Vector3 Min(Vector3 a, Vector3 b) { return new Vector3(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Min(a.z, b.z)); }
-		public static Vector3 Max(Vector3 a, Vector3 b) { return new Vector3(Mathf.Max(a.x, b.x), Mathf.Max(a.y, b.y), Mathf.Max(a.z, b.z)); }
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
@@ -233,12 +185,6 @@ namespace UnityEngine
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
 		}
 
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = Mathf.Min(Mathf.Abs(Dot(a, b)), 1f);
-			return d > 0.999999f ? 0f : Mathf.Acos(d) * 2f * Mathf.Rad2Deg;
-		}
-
 		static Quaternion Normalize(Quaternion q)
 		{
 			float m = Mathf.Sqrt(Dot(q, q));
@@ -255,44 +201,6 @@ namespace UnityEngine
 			return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
 		}
 
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float d = Dot(a, b);
-			if (d < 0f)
-			{
-				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-				d = -d;
-			}
-			if (d > 0.9995f)
-			{
-				return Lerp(a, b, t);
-			}
-			float th = Mathf.Acos(d);
-			float sa = Mathf.Sin((1f - t) * th) / Mathf.Sin(th);
-			float sb = Mathf.Sin(t * th) / Mathf.Sin(th);
-			return new Quaternion(a.x * sa + b.x * sb, a.y * sa + b.y * sb, a.z * sa + b.z * sb, a.w * sa + b.w * sb);
-		}
-
-		public static Quaternion FromToRotation(Vector3 from, Vector3 to)
-		{
-			Vector3 axis = Vector3.Cross(from, to);
-			float angle = Vector3.Angle(from, to);
-			if (axis.sqrMagnitude < 1E-10f)
-			{
-				if (angle < 90f)
-				{
-					return identity;
-				}
-				axis = Vector3.Cross(from, Vector3.right);
-				if (axis.sqrMagnitude < 1E-10f)
-				{
-					axis = Vector3.Cross(from, Vector3.up);
-				}
-			}
-			return AngleAxis(angle, axis);
-		}
-
 		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
 
 		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
@@ -305,7 +213,7 @@ namespace UnityEngine
 			Vector3 r = Vector3.Cross(upwards, f).normalized;
 			if (r.sqrMagnitude < 1E-10f)
 			{
-				return FromToRotation(Vector3.forward, f);
+				r = Vector3.Cross(f.y > 0f ? Vector3.back : Vector3.forward, f).normalized;
 			}
 			Vector3 u = Vector3.Cross(f, r);
 			float m00 = r.x, m01 = u.x, m02 = f.x;
@@ -382,11 +290,8 @@ namespace UnityEngine
 		}
 
 		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
-		public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-		public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-		public static Color yellow { get { return new Color(1f, 0.921568632f, 0.0156862754f, 1f); } }
 		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
 		public static Color grey { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
 		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
@@ -397,12 +302,9 @@ namespace UnityEngine
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
 
-		public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
-		public static Color operator -(Color a, Color b) { return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
 		public static Color operator *(Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
 		public static Color operator *(Color a, float d) { return new Color(a.r * d, a.g * d, a.b * d, a.a * d); }
 		public static Color operator *(float d, Color a) { return a * d; }
-		public static Color operator /(Color a, float d) { return new Color(a.r / d, a.g / d, a.b / d, a.a / d); }
 		public static bool operator ==(Color a, Color b) { return a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a; }
 		public static bool operator !=(Color a, Color b) { return !(a == b); }
 
@@ -414,39 +316,23 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public const float PI = 3.14159274f;
-		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public static readonly float Epsilon = float.Epsilon;
 
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Tan(float f) { return (float)Math.Tan(f); }
-		public static float Asin(float f) { return (float)Math.Asin(f); }
-		public static float Acos(float f) { return (float)Math.Acos(f); }
-		public static float Atan(float f) { return (float)Math.Atan(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-		public static float Exp(float p) { return (float)Math.Exp(p); }
-		public static float Log(float f) { return (float)Math.Log(f); }
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
-
-		public static float Max(params float[] values)
-		{
-			if (values.Length == 0) return 0f;
-			float m = values[0];
-			for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i];
-			return m;
-		}
 
 		public static int Max(params int[] values)
 		{
@@ -457,10 +343,7 @@ namespace UnityEngine
 		}
 
 		public static float Floor(float f) { return (float)Math.Floor(f); }
-		public static float Ceil(float f) { return (float)Math.Ceiling(f); }
-		public static float Round(float f) { return (float)Math.Round(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		// Unity rounds halves to even, as Math.Round does.
 		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 
@@ -469,32 +352,15 @@ namespace UnityEngine
 		public static float Clamp01(float value) { return value < 0f ? 0f : value > 1f ? 1f : value; }
 
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-		public static float InverseLerp(float a, float b, float value) { return a != b ? Clamp01((value - a) / (b - a)) : 0f; }
-		public static float LerpAngle(float a, float b, float t) { return a + DeltaAngle(a, b) * Clamp01(t); }
 		public static float MoveTowards(float current, float target, float maxDelta)
 		{
 			return Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
-		}
-		public static float SmoothStep(float from, float to, float t)
-		{
-			t = Clamp01(t);
-			t = -2f * t * t * t + 3f * t * t;
-			return to * t + from * (1f - t);
 		}
 		public static float Repeat(float t, float length) { return t - Floor(t / length) * length; }
 		public static float PingPong(float t, float length)
 		{
 			t = Repeat(t, length * 2f);
 			return length - Abs(t - length);
-		}
-		public static float DeltaAngle(float current, float target)
-		{
-			float d = Repeat(target - current, 360f);
-			return d > 180f ? d - 360f : d;
-		}
-		public static bool Approximately(float a, float b)
-		{
-			return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), 1.1E-44f);
 		}
 	}
 
@@ -514,8 +380,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void InitState(int newSeed) { seed = newSeed; }
-
 		public static float value { get { return (float)rng.NextDouble(); } }
 
 		public static float Range(float min, float max) { return min + (max - min) * value; }
@@ -532,34 +396,6 @@ namespace UnityEngine
 				return max + 1 + rng.Next(min - max);
 			}
 			return min;
-		}
-
-		public static Vector3 insideUnitSphere
-		{
-			get
-			{
-				Vector3 v;
-				do
-				{
-					v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-				}
-				while (v.sqrMagnitude > 1f);
-				return v;
-			}
-		}
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				Vector2 v;
-				do
-				{
-					v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-				}
-				while (v.sqrMagnitude > 1f);
-				return v;
-			}
 		}
 	}
 
@@ -601,17 +437,6 @@ namespace UnityEngine
 		public AnimationCurve(params Keyframe[] keys)
 		{
 			this.keys = keys;
-		}
-
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float slope = timeEnd != timeStart ? (valueEnd - valueStart) / (timeEnd - timeStart) : 0f;
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-		}
-
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
 		}
 
 		// A copy, as in the engine: change it and assign it back.
@@ -703,33 +528,5 @@ namespace UnityEngine
 			this.width = width;
 			this.height = height;
 		}
-
-		public float xMin { get { return x; } }
-		public float yMin { get { return y; } }
-		public float xMax { get { return x + width; } }
-		public float yMax { get { return y + height; } }
-		public Vector2 center { get { return new Vector2(x + width * 0.5f, y + height * 0.5f); } }
-
-		public bool Contains(Vector2 point) { return point.x >= x && point.x < xMax && point.y >= y && point.y < yMax; }
-		public bool Contains(Vector3 point) { return Contains((Vector2)point); }
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
-		}
-	}
-
-	public struct Ray
-	{
-		public Vector3 origin;
-		public Vector3 direction;
-
-		public Ray(Vector3 origin, Vector3 direction)
-		{
-			this.origin = origin;
-			this.direction = direction.normalized;
-		}
-
-		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 }
