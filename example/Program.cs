@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -72,10 +73,31 @@ public static class Program
 					Host.Output("no button " + arg);
 					break;
 				}
-				if(!button.Press())
+				try
 				{
-					Host.Output("button " + arg + " does not respond");
+					if(!button.Press())
+					{
+						Host.Output("button " + arg + " does not respond");
+					}
 				}
+				catch(TargetInvocationException e)
+				{
+					// As the engine does for its own calls: the error is logged and the game goes on.
+					Host.Output("[exception] " + e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+				}
+				Host.Step(1);
+				break;
+			case "slide":
+				string[] slide = arg.Split(' ');
+				float value;
+				EZUISlider slider = Object.FindObjectsOfType(typeof(EZUISlider)).Cast<EZUISlider>()
+					.FirstOrDefault(b => b.gameObject.name == slide[0] && b.isActiveAndEnabled);
+				if(slider == null || slide.Length != 2 || !float.TryParse(slide[1], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+				{
+					Host.Output("slide takes a slider's name and a value from 0 to 1");
+					break;
+				}
+				slider.Value = value;
 				Host.Step(1);
 				break;
 			case "key":
@@ -89,6 +111,7 @@ public static class Program
 				Host.Step(1);
 				break;
 			case "show":
+				Host.Output("[show]");
 				foreach(SpriteText text in Object.FindObjectsOfType(typeof(SpriteText)).Cast<SpriteText>())
 				{
 					if(text.gameObject.activeInHierarchy && (text.renderer == null || text.renderer.enabled) && !string.IsNullOrEmpty(text.Text))
@@ -100,7 +123,7 @@ public static class Program
 			case "quit":
 				return false;
 			default:
-				Host.Output("unknown command " + words[0] + " (frames N, wait S, tap [X Y], press NAME, key NAME, show, quit)");
+				Host.Output("unknown command " + words[0] + " (frames N, wait S, tap [X Y], press NAME, slide NAME VALUE, key NAME, show, quit)");
 				break;
 		}
 		return true;

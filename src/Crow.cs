@@ -60,10 +60,9 @@ public class Crow : MonoBehaviour
 		}
 		if (loot.tapped)
 		{
-			if (transform.position.y > groundHeight)
-			{
-				transform.Translate(0f, -loot.crowFallSpeed * Time.deltaTime, 0f, Space.World);
-			}
+			Vector3 p = transform.position;
+			p.y = Mathf.Max(groundHeight, p.y - loot.crowFallSpeed * Time.deltaTime);
+			transform.position = p;
 		}
 		else if (Hero.hero && transform.position.x < Hero.hero.transform.position.x - recycleBehind)
 		{

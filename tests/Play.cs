@@ -38,6 +38,33 @@ public sealed class Play
 		}
 	}
 
+	// A save as the game keeps it (P31Prefs' file), e.g. Save("Gold=150", "SeenMenuTutorial=1").
+	public Play Save(params string[] ints)
+	{
+		List<string> pairs = new List<string>();
+		foreach(string pair in ints)
+		{
+			string[] kv = pair.Split('=');
+			pairs.Add("\"" + kv[0] + "\":" + kv[1]);
+		}
+		File.WriteAllText(Path.Combine(DataDir, "p31prefs.json"), "{\"ints\":{" + string.Join(",", pairs) + "}}");
+		return this;
+	}
+
+	public string Prefs
+	{
+		get { return System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(Path.Combine(DataDir, "p31prefs.json")), "\\s", ""); }
+	}
+
+	// What the last `show` of a run printed.
+	public static string LastShow(string output)
+	{
+		return output.Substring(output.LastIndexOf("[show]"));
+	}
+
 	// From the language scene to the table: a language button, the splash, the title and the story skipped.
-	public static readonly string[] ToTable = { "press English", "frames 2", "tap", "wait 1", "tap", "wait 1", "tap", "tap", "wait 3" };
+	// From the table to the book's quest page, and what it shows.
+	public static readonly string[] QuestPage = { "press Book", "wait 2", "press Quests", "wait 1.5", "show" };
+
+	public static readonly string[] ToTable = { "press English", "wait 6", "tap", "frames 5", "tap", "wait 3", "tap", "tap", "wait 3" };
 }

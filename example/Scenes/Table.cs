@@ -52,10 +52,12 @@ public static partial class Scenes
 			return t;
 		}
 
+		static Collider bookCover;
+
 		static UIButton3D PageBtn(string name, GameObject page, MonoBehaviour script, string method)
 		{
 			UIButton3D b = Btn(name, page, script, method);
-			b.gameObject.AddComponent<Seen>();
+			b.gameObject.AddComponent<Seen>().blocker = bookCover;
 			return b;
 		}
 
@@ -193,7 +195,7 @@ public static partial class Scenes
 			equip.tutorialPopup = Build.Obj("EquipmentTutorial", equip.gameObject);
 			Build.Text("EquipmentTutorialText", equip.tutorialPopup, Say("Tap a piece of equipment to put it on your hero.", "Touchez une pièce d'équipement pour en équiper votre héros."));
 			Btn("EquipmentTutorialOk", equip.tutorialPopup, equip, "CloseTutorial");
-			Btn("EquipmentBack", equip.gameObject, equip, "BackButton");
+			Btn("EquipmentBack", equip.gameObject, equip, "BackButton").gameObject.AddComponent<Seen>().viewer = table.equipmentScreenCamera;
 			Btn("Inventory", null, table, "InventoryButton");
 
 			// Region effects: region i uses orbs i and i + 8 and fx container i.
@@ -274,6 +276,7 @@ public static partial class Scenes
 			book.tableCamera = table;
 			book.tableMusic = music;
 			table.bigBookButton = Btn("Book", go, table, "BookButton");
+			bookCover = table.bigBookButton.collider;
 			// Page flips: the FSM asks CanSwipeLeft/Right (which lays the pages out), flips, and calls back; a refused
 			// flip still calls the Finished method so the book takes page buttons again.
 			PlayMakerFSM fsm = go.AddComponent<PlayMakerFSM>();
@@ -494,15 +497,19 @@ public static partial class Scenes
 }
 
 // Stand-in for what the cameras draw, which the engine stand-in does not model: a text is drawn and a button
-// takes taps only while it is in view (not on a book page sent far off the table) and not faded out. With
-// onlyHide the game switches the renderer itself and this only hides it while out of view.
+// takes taps only while it is in view (not on a book page sent far off the table, its viewer camera on) and not
+// faded out; a button also not while a blocker collider in front of it catches the taps (the big book button
+// covers the pages until the camera is at the book). With onlyHide the game switches the renderer itself and
+// this only hides it while out of view.
 public class Seen : MonoBehaviour
 {
 	public bool onlyHide;
+	public Behaviour viewer;
+	public Collider blocker;
 
 	void LateUpdate()
 	{
-		bool near = transform.position.sqrMagnitude < 1e8f;
+		bool near = transform.position.sqrMagnitude < 1e8f && (viewer == null || viewer.enabled);
 		SpriteText text = GetComponent<SpriteText>();
 		Renderer r = renderer;
 		bool opaque = (text == null || text.color.a > 0.05f) && (r == null || r.sharedMaterial == null || r.sharedMaterial.color.a > 0.05f);
@@ -512,7 +519,7 @@ public class Seen : MonoBehaviour
 		}
 		if(GetComponent<UIButton3D>() != null && collider != null)
 		{
-			collider.enabled = near;
+			collider.enabled = near && (blocker == null || !blocker.enabled);
 		}
 	}
 }

@@ -154,11 +154,12 @@ public class iTween : MonoBehaviour
 		switch (kind)
 		{
 			case Kind.Move:
-				to = Position(args["position"], ref isLocal);
+				// No target given: the tween stays where it is and still completes (as iTween does).
+				to = args.ContainsKey("position") ? Position(args["position"], ref isLocal) : isLocal ? t.localPosition : t.position;
 				from = isLocal ? t.localPosition : t.position;
 				break;
 			case Kind.Rotate:
-				to = Euler(args["rotation"], ref isLocal);
+				to = args.ContainsKey("rotation") ? Euler(args["rotation"], ref isLocal) : isLocal ? t.localEulerAngles : t.eulerAngles;
 				from = isLocal ? t.localEulerAngles : t.eulerAngles;
 				break;
 			case Kind.Shake:
