@@ -43,4 +43,108 @@ public class TableTests
 		Assert.Contains("CrowsLanding_night", play.Run(Play.ToTable, "press Candle", travel));
 		Assert.Contains("'CrowsLanding'", play.Run(Play.ToTable, "press Candle", "press Candle", travel));
 	}
+
+	[Fact]
+	public void BookOptionsAreSaved()
+	{
+		Play play = new Play().Save(Seen);
+		string output = play.Run(Play.ToTable, "press Book", "wait 2", "press Options", "wait 2", "show", "press BloodToggle", "press GlyphToggle",
+			"slide MusicSlider 0.3", "slide SoundSlider 0.5", "show", "press LanguageFrench", "press BookBack", "wait 2");
+		Assert.Contains("BloodOn: [x] Blood", output);
+		Assert.DoesNotContain("BloodOn", Play.LastShow(output));
+		Assert.Contains("\"BloodEnabled\":0", play.Prefs);
+		Assert.Contains("\"GlyphEnabled\":0", play.Prefs);
+		Assert.Contains("\"MusicVolume\":0.3", play.Prefs);
+		Assert.Contains("\"SoundVolume\":0.5", play.Prefs);
+		Assert.Contains("language: fr", play.Run("press English", "quit"));
+	}
+
+	[Fact]
+	public void BookShowsHelpStatsAndCredits()
+	{
+		string output = new Play().Save(Seen, "TotalInvadersKilled=12").Run(Play.ToTable, "press Book", "wait 2", "press HelpStats", "wait 1.5", "show",
+			"press HelpBack", "wait 1.5", "press Credits", "wait 1.5", "show", "press Studio");
+		Assert.Contains("Stats: 0:00 / 12 /", output);
+		Assert.Contains("CreditsText:", output);
+		Assert.Contains("[url]", output);
+	}
+
+	[Fact]
+	public void ResetCampaignStartsTheQuestsOver()
+	{
+		string output = new Play().Save(Seen, "CrossesCollected=5", "UnlockedBurningSands=1", "UnveiledBurningSands=1").Run(Play.ToTable, Play.QuestPage,
+			"press QuestsBack", "wait 1.5", "press Options", "wait 2", "press ResetCampaign", "show", "press ResetYes", "press OptionsBack", "wait 2",
+			"press Quests", "wait 1.5", "show", "press BookBack", "wait 2", "press BurningSandsButton", "show");
+		Assert.Contains("QuestRank: Current rank: / Squire", output);
+		Assert.Contains("ResetQuestion:", output);
+		Assert.Contains("QuestRank: Current rank: / Peasant", output.Substring(output.IndexOf("ResetQuestion")));
+		Assert.Contains("Undiscovered land.", Play.LastShow(output));
+	}
+
+	[Fact]
+	public void MapRefusesLockedAndUndiscoveredAreasAndTravelsToOpenOnes()
+	{
+		Play play = new Play().Save(Seen, "Gold=150", "UnlockedBurningSands=1", "UnveiledBurningSands=1", "MaxDistanceBurningSands=420",
+			"MostEnemiesKilledBurningSands=17", "LongestTimeBurningSands=95", "HighScoreBurningSands=3100");
+		string output = play.Run(Play.ToTable, "press LockedLandButton", "show", "wait 3.5", "press FrostWindPassButton", "show", "wait 3.5",
+			"press BurningSandsButton", "wait 2", "show", "press TravelYes", "show", "wait 2");
+		Assert.Contains("LockedMapPopup: This land is locked.", output);
+		Assert.Contains("LockedMapPopup: Undiscovered land.", output);
+		Assert.Contains("MapInfo:  / Longest distance: 420m / Most enemies slain: 17 / Longest time alive: 1:35 / High score: 3100", output);
+		Assert.Contains("MapUndertext: Travel to Burning Sands for 100 gold. / Your gold: 150", output);
+		Assert.Contains("PurseLow:", Play.LastShow(output));
+		Assert.Contains("[scene] LoadScreen_Static", output);
+		Assert.Contains("\"Gold\":50", play.Prefs);
+	}
+
+	[Fact]
+	public void MapRefusesTravelWithoutGoldUnlessACaravanGoes()
+	{
+		string output = new Play().Save(Seen, "Gold=50", "UnlockedBurningSands=1", "UnveiledBurningSands=1", "UnlockedFrostWind=1", "UnveiledFrostWind=1",
+			"CaravanFrostWind=1").Run(Play.ToTable, "press BurningSandsButton", "wait 2", "show", "press TravelYes", "wait 1", "press TravelNo", "wait 2",
+			"press FrostWindPassButton", "wait 2", "show", "press TravelYes", "wait 2");
+		Assert.Contains("MapUndertext: You need 100 gold to travel to Burning Sands.", output);
+		Assert.Contains("Your caravan takes you to Frost Wind Pass for free.", output);
+		Assert.Equal(2, output.Split("[scene] LoadScreen_Static").Length);
+		Assert.Contains("FrostWind", output.Substring(output.IndexOf("[scene] LoadScreen_Static")));
+	}
+
+	[Fact]
+	public void NewlyUnlockedAreaIsRevealed()
+	{
+		Play play = new Play().Save(Seen, "Gold=150", "UnlockedBurningSands=1");
+		string output = play.Run(Play.ToTable, "wait 3", "show", "press RevealYes", "wait 4");
+		Assert.Contains("RevealText: A new battlefield awaits: / Burning Sands!", output);
+		Assert.Contains("[scene] LoadScreen_Static", output);
+		Assert.Contains("\"UnveiledBurningSands\":1", play.Prefs);
+	}
+
+	[Fact]
+	public void EquipmentScreenOpensWithItsTutorialOnceAndGoesBack()
+	{
+		Play play = new Play().Save(Seen);
+		string output = play.Run(Play.ToTable, "press Inventory", "wait 2", "show", "press EquipmentTutorialOk", "press EquipmentBack", "wait 2", "show");
+		Assert.Contains("EquipmentTutorialText:", output);
+		Assert.DoesNotContain("SpinMaster", Play.LastShow(output));
+		Assert.DoesNotContain("EquipmentTutorialText:", play.Run(Play.ToTable, "press Inventory", "wait 2", "show"));
+	}
+
+	[Fact]
+	public void RestorePurchasesRestoresNothingAndHelpCanBeShownAgain()
+	{
+		Play play = new Play().Save(Seen);
+		string output = play.Run(Play.ToTable, "press Book", "wait 2", "press Options", "wait 2", "press RestorePurchases", "show", "press RestoreOk",
+			"show", "press ReenableHelp");
+		Assert.Contains("RestoreText:", output);
+		Assert.DoesNotContain("RestoreText:", Play.LastShow(output));
+		Assert.Contains("HelpScroll:", play.Run(Play.ToTable, "show"));
+	}
+
+	[Fact]
+	public void RewardedAdPopupClosesWithNoAdvert()
+	{
+		string output = new Play().Save(Seen).Run(Play.ToTable, "press FreeGem", "show", "press WatchAd", "show");
+		Assert.Contains("VungleOffer: Watch a video to earn ONE gem?", output);
+		Assert.DoesNotContain("VungleOffer", Play.LastShow(output));
+	}
 }
