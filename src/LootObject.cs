@@ -47,7 +47,7 @@ public class LootObject : MonoBehaviour
 	private Vector3 positionWhenClicked;
 	
 	// Public game multiplier for gold
-	public static float goldMultiplier;
+	public static float goldMultiplier = 1f;
 	
 	// Public value indicating if this loot is a crow (special type of loot)
 	public bool isCrow;
@@ -109,6 +109,9 @@ public class LootObject : MonoBehaviour
 	
 	// Private value indicating if feathers have spawned this instance of its life
 	private bool spawnedFeathers;
+	
+	// Private value indicating if the gold fly sound has played for this tap
+	private bool playedGoldFlySound;
 	
 	// Public value containing the minimum copper drop value for this piece of loot (if loot is of that material)
 	public int minCopper;
@@ -321,8 +324,9 @@ public class LootObject : MonoBehaviour
 		{
 			// Message.Text is empty for potions, ores and crow drops, so no fly sound plays for
 			// them.
-			if(message && message.Text != string.Empty)
+			if(message && message.Text != string.Empty && !playedGoldFlySound)
 			{
+				playedGoldFlySound = true;
 				SoundsAndEffects.s.audio.PlayOneShot(goldFlySound);
 			}
 			Vector3 goldPosition = sceneCamera.WorldToScreenPoint(positionWhenClicked);
@@ -503,6 +507,8 @@ public class LootObject : MonoBehaviour
 		// indicate we have been tapped
 		tapped = true;
 		
+		playedGoldFlySound = false;
+		
 		// remember the time when we were clicked
 		timeClicked = Time.realtimeSinceStartup;
 		
@@ -605,6 +611,13 @@ public class LootObject : MonoBehaviour
 					return;
 				}
 				else if(QuestManager.currentLevel == QuestManager.Quest.QuestLevel.DragonsHold)
+				{
+					SaveState.UnlockedHavenWood = true;
+					QuestPopup.questPopup.popups.Enqueue(SaveState.txt["foundHavenWood"].ToUpper());
+					crowMapChance = 0.0f;
+					return;
+				}
+				else if(QuestManager.currentLevel == QuestManager.Quest.QuestLevel.HavenWoods)
 				{
 					SaveState.UnlockedHellBog = true;
 					QuestPopup.questPopup.popups.Enqueue(SaveState.txt["foundHellBog"].ToUpper());

@@ -7,6 +7,9 @@ using System.IO;
 public sealed class Play
 {
 	public readonly string DataDir = Directory.CreateTempSubdirectory("glyph-runner-test").FullName;
+	// The same commands give the same run.
+	public int Seed = 1;
+	public string Alias = "Player";
 
 	// Each argument is a command or an array of commands.
 	public string Run(params object[] commands)
@@ -28,6 +31,8 @@ public sealed class Play
 		start.RedirectStandardOutput = true;
 		start.UseShellExecute = false;
 		start.Environment["GAME_DATA_DIR"] = DataDir;
+		start.Environment["GAME_SEED"] = Seed.ToString();
+		start.Environment["GAME_CENTER_ALIAS"] = Alias;
 		using(Process process = Process.Start(start))
 		{
 			process.StandardInput.WriteLine(string.Join("\n", lines));
@@ -51,6 +56,13 @@ public sealed class Play
 		return this;
 	}
 
+	// Friends of the game service stand-in, e.g. "Eve|E1|cldist=8".
+	public Play Friends(params string[] lines)
+	{
+		File.WriteAllLines(Path.Combine(DataDir, "gamecenter_friends.txt"), lines);
+		return this;
+	}
+
 	public string Prefs
 	{
 		get { return System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(Path.Combine(DataDir, "p31prefs.json")), "\\s", ""); }
@@ -63,6 +75,9 @@ public sealed class Play
 	}
 
 	// From the language scene to the table: a language button, the splash, the title and the story skipped.
+	// From the table into Crow's Landing, past the load screen, the landing and the first-run tutorial.
+	public static readonly string[] ToCrowsLanding = { "press CrowsLandingButton", "wait 2", "press TravelYes", "wait 4" };
+
 	// From the table to the book's quest page, and what it shows.
 	public static readonly string[] QuestPage = { "press Book", "wait 2", "press Quests", "wait 1.5", "show" };
 

@@ -38,10 +38,10 @@ public class TableTests
 	[Fact]
 	public void CandleChoosesTheDayOrNightLevel()
 	{
-		string[] travel = { "press CrowsLandingButton", "wait 2", "press TravelYes", "wait 1" };
+		string[] travel = Play.ToCrowsLanding;
 		Play play = new Play().Save(Seen, "Gold=500");
 		Assert.Contains("CrowsLanding_night", play.Run(Play.ToTable, "press Candle", travel));
-		Assert.Contains("'CrowsLanding'", play.Run(Play.ToTable, "press Candle", "press Candle", travel));
+		Assert.Contains("[scene] CrowsLanding\n", play.Run(Play.ToTable, "press Candle", "press Candle", travel));
 	}
 
 	[Fact]

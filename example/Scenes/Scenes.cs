@@ -9,6 +9,7 @@ public static partial class Scenes
 		Host.RegisterScene("Intro", Intro);
 		Host.RegisterScene("LoadScreen_Static", LoadScreenStatic);
 		Host.RegisterScene("BrokenTable", BrokenTable);
+		RegisterLevels();
 	}
 
 	static bool French

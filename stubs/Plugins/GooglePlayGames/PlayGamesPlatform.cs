@@ -30,7 +30,15 @@ namespace GooglePlayGames
 		}
 
 		public ILocalUser localUser { get { return service.localUser; } }
-		public void ReportProgress(string achievementID, double progress, Action<bool> callback) { service.ReportProgress(achievementID, progress, callback); }
+		// With DebugLogEnabled the plug-in logs each call, as the real one does.
+		public void ReportProgress(string achievementID, double progress, Action<bool> callback)
+		{
+			if (DebugLogEnabled)
+			{
+				Debug.Log("[Play Games] ReportProgress " + achievementID + " " + progress);
+			}
+			service.ReportProgress(achievementID, progress, callback);
+		}
 		public void ReportScore(long score, string board, Action<bool> callback) { service.ReportScore(score, board, callback); }
 		public void ShowAchievementsUI() { }
 		public void ShowLeaderboardUI() { }
