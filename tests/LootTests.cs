@@ -72,4 +72,21 @@ public class LootTests
 		Assert.Contains("Popup: YOU FOUND A GEM!", output);
 		Assert.Contains("\"Gems\":3", play.Prefs);
 	}
+
+	[Fact]
+	public void CrowMapsFollowTheMapOrderPastDragonsHold()
+	{
+		Play play = new Play().Save(Seen, "Gold=500", "UnlockedDragonHold=1", "UnveiledDragonHold=1");
+		play.Seed = 11;
+		string dragonsHold = play.Run(Play.ToTable, "press DragonsHoldButton", "wait 2", "press TravelYes", "wait 4", "press TutorialOk", "press Crow",
+			"wait 0.2", "show", "wait 12");
+		Assert.Contains("Popup: A CROW DROPPED A MAP! / HAVEN WOOD FOUND!", dragonsHold);
+		Assert.Contains("reportScoreFinished for category: dhdist", dragonsHold);
+
+		play = new Play().Save(Seen, "Gold=500", "UnlockedHavenWood=1", "UnveiledHavenWood=1");
+		play.Seed = 9;
+		string havenWoods = play.Run(Play.ToTable, "press HavenWoodsButton", "wait 2", "press TravelYes", "wait 4", "press TutorialOk", "press Crow",
+			"wait 0.2", "show");
+		Assert.Contains("Popup: A CROW DROPPED A MAP! / HELL BOG FOUND!", havenWoods);
+	}
 }

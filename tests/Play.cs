@@ -39,6 +39,8 @@ public sealed class Play
 			process.StandardInput.Close();
 			string output = process.StandardOutput.ReadToEnd();
 			process.WaitForExit();
+			// A script's exception (a missing text key among them) fails every job.
+			Xunit.Assert.DoesNotContain("[exception]", output);
 			return output;
 		}
 	}

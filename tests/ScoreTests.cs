@@ -36,5 +36,17 @@ public class ScoreTests
 		Assert.DoesNotContain("Gargoyle:", Play.LastShow(output));
 		Assert.Contains("RunTime: 0:16", Play.LastShow(output));
 		Assert.Contains("\"Statues\":0", play.Prefs);
+		// The metres before the fall are not counted again after it.
+		Assert.Contains("\"TotalMetersWalked\":40", play.Prefs);
+	}
+
+	[Fact]
+	public void HavenWoodsRecordSurvivesARestart()
+	{
+		Play play = new Play().Save(Seen, "Gold=500", "UnlockedHavenWood=1", "UnveiledHavenWood=1");
+		string[] toHavenWoods = { "press HavenWoodsButton", "wait 2", "press TravelYes", "wait 4" };
+		play.Run(Play.ToTable, toHavenWoods, "press TutorialOk", "wait 12", "press Shield", "wait 3");
+		Assert.Matches("\"HavenWoodLongestDistance\":[1-9]", play.Prefs);
+		Assert.Contains("PlayerName: A WARRIOR", play.Run(Play.ToTable, toHavenWoods, "wait 4", "show"));
 	}
 }

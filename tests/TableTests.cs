@@ -62,9 +62,10 @@ public class TableTests
 	[Fact]
 	public void BookShowsHelpStatsAndCredits()
 	{
-		string output = new Play().Save(Seen, "TotalInvadersKilled=12").Run(Play.ToTable, "press Book", "wait 2", "press HelpStats", "wait 1.5", "show",
+		string output = new Play().Save(Seen, "TotalInvadersKilled=12", "LongestTimeKingTomb=300").Run(Play.ToTable, "press Book", "wait 2", "press HelpStats", "wait 1.5", "show",
 			"press HelpBack", "wait 1.5", "press Credits", "wait 1.5", "show", "press Studio");
-		Assert.Contains("Stats: 0:00 / 12 /", output);
+		// The longest time alive is taken over all nine areas.
+		Assert.Contains("Stats: 0:00 / 12 / 5:00 /", output);
 		Assert.Contains("CreditsText:", output);
 		Assert.Contains("[url]", output);
 	}
