@@ -1,58 +1,7 @@
-using UnityEngine;
-
 /// <summary>
 /// An arrow of a lost hail that flies into a point of the hero's body and stays while the hero
-/// lies dead; a resurrection pulls it out.
+/// lies dead; a resurrection pulls it out, as it does the shield's arrows.
 /// </summary>
-public class ArrowInBody : MonoBehaviour
+public class ArrowInBody : ArrowInShield
 {
-	// Seconds of flight for a factor of 1; Init's factor stretches it per arrow.
-	public float flightTime = 0.25f;
-
-	// Where the arrow comes from, relative to its target.
-	public Vector3 launchOffset = new Vector3(-4f, 8f, 0f);
-
-	private Transform target;
-
-	private Vector3 from;
-
-	private float startTime;
-
-	private float duration;
-
-	private bool stuck;
-
-	private WaveManager waveManager;
-
-	public void Init(Transform target, float timeFactor)
-	{
-		this.target = target;
-		duration = flightTime * timeFactor;
-		startTime = Time.time;
-		from = target.position + launchOffset;
-		transform.position = from;
-		waveManager = FindObjectOfType(typeof(WaveManager)) as WaveManager;
-	}
-
-	private void Update()
-	{
-		if (!target)
-		{
-			return;
-		}
-		if (!stuck)
-		{
-			float t = Mathf.Clamp01((Time.time - startTime) / duration);
-			transform.position = Vector3.Lerp(from, target.position, t);
-			if (t >= 1f)
-			{
-				stuck = true;
-				transform.parent = target;
-			}
-		}
-		else if (waveManager && waveManager.waveState == WaveManager.WaveState.HeroResurrection)
-		{
-			Destroy(gameObject);
-		}
-	}
 }

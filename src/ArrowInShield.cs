@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// An arrow of a hail that flies into a point of the hero's shield and sticks there until the hero
-/// breaks the arrows (or is raised again after a lost hail).
+/// breaks the arrows (or is raised again after a lost hail). ArrowInBody is the same arrow in the body.
 /// </summary>
 public class ArrowInShield : MonoBehaviour
 {

@@ -8,10 +8,11 @@ public class RunTests
 	[Fact]
 	public void LandingStartsTheRunWithItsHud()
 	{
-		string output = new Play().Save(Seen).Run(Play.ToTable, Play.ToCrowsLanding, "show", "press TutorialOk", "wait 1", "show");
+		string output = new Play().Save(Seen).Run(Play.ToTable, Play.ToCrowsLanding, "show", "press TutorialOk", "wait 1", "show", "wait 4", "show");
 		Assert.Contains("[scene] CrowsLanding\n", output);
+		Assert.Matches("Distance: [1-9][0-9]*m", Play.LastShow(output));
 		Assert.Contains("Tutorial: Swipe each arrow", output);
-		string hud = Play.LastShow(output);
+		string hud = output.Split("[show]")[2];
 		Assert.Contains("Timer: 0:14", hud);
 		Assert.Contains("Gold: 0", hud);
 		Assert.Contains("Health: 3/3", hud);
