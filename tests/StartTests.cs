@@ -12,7 +12,9 @@ public class StartTests
 		Assert.DoesNotContain("[exception]", french);
 
 		// The next launch reads the saved language before a button is pressed.
-		string restarted = play.Run("press English", "frames 2", "quit");
+		string restarted = play.Run("jump", "press Nothing", "press English", "frames 2", "quit");
+		Assert.Contains("unknown command jump", restarted);
+		Assert.Contains("no button Nothing", restarted);
 		Assert.Contains("language: fr", restarted);
 		string english = play.Run(Play.ToTable, Play.QuestPage);
 		Assert.Contains("language: en", english);
