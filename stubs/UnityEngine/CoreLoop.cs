@@ -71,14 +71,12 @@ namespace UnityEngine
 		internal static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static List<string> sceneOrder = new List<string>();
 		internal static Dictionary<string, Object> assets = new Dictionary<string, Object>();
-		internal static HashSet<string> loadedScenes = new HashSet<string>();
 		static Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
 
 		// ---- messages ----
 
 		internal static void Report(Exception e)
 		{
-			Host.Exceptions.Add(e);
 			string at = e.StackTrace == null ? "" : e.StackTrace.Split('\n')[0].Trim();
 			Host.Output("[exception] " + e.GetType().Name + ": " + e.Message + (at.Length > 0 ? " (" + at + ")" : ""));
 		}
@@ -708,19 +706,6 @@ namespace UnityEngine
 			Input.EndFrame();
 		}
 
-		internal static void ApplicationPause(bool paused)
-		{
-			foreach (MonoBehaviour mb in behaviours.ToArray())
-			{
-				if (mb.live && !mb.destroyed)
-				{
-					MethodInfo m = FindMethod(mb.GetType(), "OnApplicationPause", true);
-					if (m != null)
-						Call(mb, m, paused);
-				}
-			}
-		}
-
 		// ---- scenes ----
 
 		internal static AsyncOperation RequestLoad(string scene, bool additive, bool async)
@@ -744,11 +729,9 @@ namespace UnityEngine
 				foreach (GameObject go in objects.ToArray())
 				if (!go.destroyed && go.transform.parentTransform == null && !go.keep)
 					DestroyNow(go);
-				loadedScenes.Clear();
 				Application.loadedLevelName = scene;
 				Application.loadedLevel = sceneOrder.IndexOf(scene);
 			}
-			loadedScenes.Add(scene);
 			Host.Output("[scene] " + scene);
 			EnterBuilder();
 			try
@@ -764,33 +747,6 @@ namespace UnityEngine
 				LeaveBuilder();
 			}
 			return true;
-		}
-
-		internal static void Reset()
-		{
-			foreach (GameObject go in objects.ToArray())
-			if (!go.destroyed && go.transform.parentTransform == null)
-				DestroyNow(go);
-			foreach (Object asset in assets.Values)
-			{
-				if (asset is GameObject go)
-					DestroyNow(go);
-				asset.destroyed = true;
-			}
-			objects.Clear();
-			behaviours.Clear();
-			invokes.Clear();
-			coroutines.Clear();
-			destroyQueue.Clear();
-			loads.Clear();
-			deferred.Clear();
-			deferDepth = 0;
-			scenes.Clear();
-			sceneOrder.Clear();
-			assets.Clear();
-			loadedScenes.Clear();
-			Application.loadedLevelName = "";
-			Application.loadedLevel = -1;
 		}
 	}
 }

@@ -26,13 +26,6 @@ namespace UnityEngine
 			deltaTime = Step * timeScale;
 			time += deltaTime;
 		}
-
-		internal static void Reset()
-		{
-			time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = 0f;
-			timeScale = 1f;
-			frameCount = 0;
-		}
 	}
 
 	public enum KeyCode
@@ -126,17 +119,6 @@ namespace UnityEngine
 			down.Clear();
 			up.Clear();
 		}
-
-		internal static void Reset()
-		{
-			held.Clear();
-			down.Clear();
-			up.Clear();
-			queue.Clear();
-			nextFreeFrame = 0;
-			mousePosition = Vector3.zero;
-			touchList = new Touch[0];
-		}
 	}
 
 	public enum RuntimePlatform
@@ -186,7 +168,6 @@ namespace UnityEngine
 
 		public static void Quit()
 		{
-			Host.QuitRequested = true;
 			Host.Output("[quit]");
 		}
 
@@ -230,7 +211,7 @@ namespace UnityEngine
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
 	}
 
-	// Written through to playerprefs.json in the data folder; read again after Host.Reset.
+	// Written through to playerprefs.json in the data folder.
 	public static class PlayerPrefs
 	{
 		internal sealed class Stored
@@ -293,8 +274,6 @@ namespace UnityEngine
 			string json = JsonSerializer.Serialize(Values, new JsonSerializerOptions { WriteIndented = true });
 			File.WriteAllText(loadedFrom, json);
 		}
-
-		internal static void Forget() { values = null; }
 	}
 
 	public static class Debug

@@ -1,6 +1,5 @@
 // Stand-in for the host that runs the Unity engine (not the engine's API): scenes, assets, input and frames for example/ and tests.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -8,24 +7,6 @@ namespace UnityEngine
 	{
 		// Where Debug.Log, script exceptions and "[scene] <Name>" lines go.
 		public static Action<string> Output = Console.WriteLine;
-
-		// Exceptions thrown by scripts' messages, coroutines and Invokes (each was printed and skipped).
-		public static List<Exception> Exceptions { get; } = new List<Exception>();
-
-		// Set by Application.Quit.
-		public static bool QuitRequested;
-
-		// A program restart: everything destroyed (OnDisable/OnDestroy run), time and input cleared,
-		// pending loads, scenes and assets forgotten, prefs re-read from the data folder.
-		public static void Reset()
-		{
-			Engine.Reset();
-			Time.Reset();
-			Input.Reset();
-			PlayerPrefs.Forget();
-			QuitRequested = false;
-			Exceptions.Clear();
-		}
 
 		// A scene is a builder; Awake/OnEnable of what it makes run after it returns.
 		public static void RegisterScene(string name, Action build)
@@ -44,31 +25,15 @@ namespace UnityEngine
 		}
 
 		// Takes the object out of the scene: kept outside any scene, never found, never updated, only
-		// copied by Instantiate. Make it inside a scene builder or Build so its Awake has not run.
+		// copied by Instantiate. Make it inside a scene builder so its Awake has not run.
 		public static GameObject Prefab(GameObject go)
 		{
 			Engine.MarkPrefab(go);
 			return go;
 		}
 
-		// Runs code as a scene builder does: Awake and OnEnable of what it makes wait until it returns.
-		public static void Build(Action build)
-		{
-			Engine.EnterBuilder();
-			try
-			{
-				build();
-			}
-			finally
-			{
-				Engine.LeaveBuilder();
-			}
-		}
-
 		// Loads now (not at the end of a frame); false when no such scene is registered.
 		public static bool LoadScene(string name) { return Engine.LoadScene(name, false); }
-
-		public static bool IsLoaded(string name) { return Engine.loadedScenes.Contains(name); }
 
 		public static void Step(int frames = 1)
 		{
@@ -84,8 +49,5 @@ namespace UnityEngine
 
 		// Key down on the next free frame, up on the one after.
 		public static void Key(KeyCode key) { Input.QueuePress(key, null); }
-
-		// The engine's OnApplicationPause(bool) to every live script.
-		public static void ApplicationPause(bool paused) { Engine.ApplicationPause(paused); }
 	}
 }
