@@ -110,9 +110,10 @@ namespace UnityEngine
 		static object Call(MonoBehaviour target, MethodInfo m, object argument)
 		{
 			object[] args = null;
-			if (m.GetParameters().Length == 1)
+			ParameterInfo[] parameters = m.GetParameters();
+			if (parameters.Length == 1)
 			{
-				Type p = m.GetParameters()[0].ParameterType;
+				Type p = parameters[0].ParameterType;
 				args = new object[] { argument ?? (p.IsValueType ? Activator.CreateInstance(p) : null) };
 			}
 			try

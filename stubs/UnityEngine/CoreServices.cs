@@ -224,15 +224,15 @@ namespace UnityEngine
 		static Stored values;
 		static string loadedFrom;
 
+		// Read once from the data folder; kept in memory after that.
 		static Stored Values
 		{
 			get
 			{
-				string file = Path.Combine(Application.persistentDataPath, "playerprefs.json");
-				if (values == null || loadedFrom != file)
+				if (values == null)
 				{
-					loadedFrom = file;
-					values = File.Exists(file) ? JsonSerializer.Deserialize<Stored>(File.ReadAllText(file)) : new Stored();
+					loadedFrom = Path.Combine(Application.persistentDataPath, "playerprefs.json");
+					values = File.Exists(loadedFrom) ? JsonSerializer.Deserialize<Stored>(File.ReadAllText(loadedFrom)) : new Stored();
 				}
 				return values;
 			}
@@ -242,9 +242,16 @@ namespace UnityEngine
 
 		static void Set<T>(Dictionary<string, T> into, string key, T value)
 		{
-			DeleteKey(key);
+			Remove(key);
 			into[key] = value;
 			Save();
+		}
+
+		static void Remove(string key)
+		{
+			Values.ints.Remove(key);
+			Values.floats.Remove(key);
+			Values.strings.Remove(key);
 		}
 
 		public static int GetInt(string key, int defaultValue = 0) { return Get(Values.ints, key, defaultValue); }
@@ -257,9 +264,7 @@ namespace UnityEngine
 
 		public static void DeleteKey(string key)
 		{
-			Values.ints.Remove(key);
-			Values.floats.Remove(key);
-			Values.strings.Remove(key);
+			Remove(key);
 			Save();
 		}
 

@@ -12,9 +12,7 @@ public static class P31Prefs
 	static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 	static readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 	static readonly Dictionary<string, JsonObject> dicts = new Dictionary<string, JsonObject>();
-	static string loadedPath;
-	static DateTime loadedStamp;
-	static long loadedLength = -1;
+	static bool loaded;
 
 	static string FilePath
 	{
@@ -132,22 +130,16 @@ public static class P31Prefs
 		}
 	}
 
-	// (Re)reads the file when it is not the one loaded last (another data folder, or changed on disk,
-	// e.g. a test starting the program afresh).
+	// Reads the file once; after that the store is kept in memory and written through.
 	static void Load()
 	{
-		string path = FilePath;
-		FileInfo fi = new FileInfo(path);
-		DateTime stamp = fi.Exists ? fi.LastWriteTimeUtc : DateTime.MinValue;
-		long length = fi.Exists ? fi.Length : -1;
-		if (path == loadedPath && stamp == loadedStamp && length == loadedLength)
+		if (loaded)
 		{
 			return;
 		}
-		ints.Clear();
-		floats.Clear();
-		dicts.Clear();
-		if (fi.Exists)
+		loaded = true;
+		string path = FilePath;
+		if (File.Exists(path))
 		{
 			JsonObject root = JsonNode.Parse(File.ReadAllText(path)) as JsonObject;
 			if (root != null)
@@ -166,9 +158,6 @@ public static class P31Prefs
 				}
 			}
 		}
-		loadedPath = path;
-		loadedStamp = stamp;
-		loadedLength = length;
 	}
 
 	static JsonObject Section(JsonObject root, string name)
@@ -195,12 +184,6 @@ public static class P31Prefs
 		root["ints"] = i;
 		root["floats"] = f;
 		root["dictionaries"] = d;
-		string path = FilePath;
-		Directory.CreateDirectory(Path.GetDirectoryName(path));
-		File.WriteAllText(path, root.ToJsonString(new JsonSerializerOptions { WriteIndented = true }));
-		FileInfo fi = new FileInfo(path);
-		loadedPath = path;
-		loadedStamp = fi.LastWriteTimeUtc;
-		loadedLength = fi.Length;
+		File.WriteAllText(FilePath, root.ToJsonString(new JsonSerializerOptions { WriteIndented = true }));
 	}
 }
