@@ -1,25 +1,11 @@
-using System;
 using UnityEngine;
 
 /// <summary>
 /// The wandering of a creature loot (beside its LootObject): walks and stops by turns, and comes
 /// back ahead of the hero spawnTime seconds after LootObject parked it.
 /// </summary>
-public class Creature : MonoBehaviour
+public class Creature : RespawningLoot
 {
-	[NonSerialized]
-	public bool isDead;
-
-	[NonSerialized]
-	public float deathTime;
-
-	[NonSerialized]
-	public float spawnTime;
-
-	public float spawnTimeLow = 10f;
-
-	public float spawnTimeHigh = 20f;
-
 	public bool isMoving = true;
 
 	// True walks towards the hero (-x).
@@ -30,42 +16,19 @@ public class Creature : MonoBehaviour
 
 	public float maxStateTime = 3f;
 
-	// Metres ahead of the hero where the creature comes back.
-	public float respawnAhead = 30f;
-
-	// Metres behind the hero after which an untouched creature comes round again.
-	public float recycleBehind = 20f;
-
-	private LootObject loot;
-
-	private Vector3 home;
-
 	private float nextChange;
 
-	private void Start()
+	protected override void Start()
 	{
-		loot = GetComponent<LootObject>();
-		home = transform.position;
+		base.Start();
 		nextChange = Time.time + UnityEngine.Random.Range(minStateTime, maxStateTime);
 	}
 
-	private void Update()
+	protected override bool Move()
 	{
-		if (!loot)
-		{
-			return;
-		}
-		if (isDead)
-		{
-			if (Time.time - deathTime > spawnTime)
-			{
-				Respawn();
-			}
-			return;
-		}
 		if (loot.tapped)
 		{
-			return;
+			return false;
 		}
 		if (Time.time >= nextChange)
 		{
@@ -76,31 +39,16 @@ public class Creature : MonoBehaviour
 			}
 			nextChange = Time.time + UnityEngine.Random.Range(minStateTime, maxStateTime);
 		}
-		if (Hero.hero && transform.position.x < Hero.hero.transform.position.x - recycleBehind)
-		{
-			Place();
-		}
+		return true;
 	}
 
-	private void Respawn()
+	protected override void Placed()
 	{
-		isDead = false;
-		Place();
-		foreach (Renderer r in loot.extraRenderers)
-		{
-			if (r)
-			{
-				r.enabled = true;
-				r.material.color = new Color(0.5f, 0.5f, 0.5f, 1f);
-			}
-		}
-		loot.ResetCreature();
-	}
-
-	private void Place()
-	{
-		float x = Hero.hero ? Hero.hero.transform.position.x + respawnAhead : home.x;
-		transform.position = new Vector3(x, home.y, home.z);
 		isMoving = true;
+	}
+
+	protected override void ResetLoot()
+	{
+		loot.ResetCreature();
 	}
 }
