@@ -28,7 +28,7 @@ public class HeroController : MonoBehaviour
 
 	public ScrollingManager scrollingManager;
 
-	// The hero's Animation; Hero.hero's when not set.
+	// The hero's Animation; Hero.hero's (taken in Start) when not set.
 	public Animation hero;
 
 	// Metres per second.
@@ -122,10 +122,6 @@ public class HeroController : MonoBehaviour
 		if (Hero.hero)
 		{
 			startX = Hero.hero.transform.position.x;
-			if (!hero)
-			{
-				hero = Hero.hero.animation;
-			}
 			if (scrollingManager && !scrollingManager.heroTransform)
 			{
 				scrollingManager.heroTransform = Hero.hero.transform;
