@@ -161,7 +161,7 @@ public static class GameCenterBinding
 			PluginLaterFrame.Run(() => GameCenterManager.OnReportScoreFailed(NotSignedIn));
 			return;
 		}
-		Dictionary<string, long> best = ReadBoards(File.Exists(ScoresFile) ? File.ReadAllText(ScoresFile).Split('\n') : new string[0]);
+		Dictionary<string, long> best = ReadScores();
 		long old;
 		if (!best.TryGetValue(leaderboardId, out old) || score > old)
 		{
@@ -171,7 +171,6 @@ public static class GameCenterBinding
 			{
 				lines.Add(kv.Key + "=" + kv.Value);
 			}
-			Directory.CreateDirectory(Path.GetDirectoryName(ScoresFile));
 			File.WriteAllLines(ScoresFile, lines);
 		}
 		PluginLaterFrame.Run(() => GameCenterManager.OnReportScoreFinished(leaderboardId));
@@ -206,7 +205,7 @@ public static class GameCenterBinding
 			}
 			List<Friend> everyone = ReadFriends();
 			everyone.Add(new Friend { alias = Alias, id = playerIdentifier(),
-				boards = ReadBoards(File.Exists(ScoresFile) ? File.ReadAllText(ScoresFile).Split('\n') : new string[0]) });
+				boards = ReadScores() });
 			List<GameCenterScore> scores = new List<GameCenterScore>();
 			Friend p = everyone.Find(f => f.id == playerId);
 			long v;
@@ -248,6 +247,12 @@ public static class GameCenterBinding
 				boards = ReadBoards(parts.Length > 2 ? parts[2].Split(',') : new string[0]) });
 		}
 		return friends;
+	}
+
+	// The local player's best score per board.
+	static Dictionary<string, long> ReadScores()
+	{
+		return ReadBoards(File.Exists(ScoresFile) ? File.ReadAllLines(ScoresFile) : new string[0]);
 	}
 
 	static Dictionary<string, long> ReadBoards(string[] entries)
