@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 
 // Small helpers the scene builders share: objects, blank art and sound placeholders, texts and buttons.
@@ -67,6 +68,22 @@ public static class Build
 		button.methodToInvoke = method;
 		button.spriteText = go.AddComponent<SpriteText>();
 		return button;
+	}
+
+	// Blank placeholder clips for every clip field left empty.
+	public static void FillClips(MonoBehaviour script)
+	{
+		foreach(FieldInfo f in script.GetType().GetFields())
+		{
+			if(f.FieldType == typeof(AudioClip) && f.GetValue(script) == null)
+			{
+				f.SetValue(script, Clip(f.Name));
+			}
+			else if(f.FieldType == typeof(AudioClip[]) && (f.GetValue(script) == null || ((AudioClip[])f.GetValue(script)).Length == 0))
+			{
+				f.SetValue(script, new AudioClip[] { Clip(f.Name + "0"), Clip(f.Name + "1") });
+			}
+		}
 	}
 
 	public static TextAsset Asset(string path)

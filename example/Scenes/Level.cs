@@ -22,7 +22,7 @@ public static partial class Scenes
 
 	static class LevelBuild
 	{
-		// Scene names as MainSceneCamera.cs:199-246 and the map spell them, in QuestLevel order of the table.
+		// Day scene names as MainSceneCamera.cs:199-246 and the map spell them, in QuestLevel order; the night scene adds "_night".
 		internal static readonly string[] scenes = { "CrowsLanding", "BurningSand", "FrostWind", "TitanSpine", "DragonsHold",
 			"HavensWood", "HellsBog", "KrakensReach", "KingTomb" };
 		internal static readonly string[] deathScenes = { "Deathscreen", "BurningSand_DeathScene", "FrostWind_DeathScene",
@@ -33,11 +33,6 @@ public static partial class Scenes
 
 		// The hero starts at x 18: WaveManager.PlayerTombAtSameArea places friends' tombs at 18 + metres.
 		const float heroX = 18f;
-
-		static string Say(string en, string fr)
-		{
-			return French ? fr : en;
-		}
 
 		static SpriteText Label(string name, GameObject parent, string text = "", bool shown = true)
 		{
@@ -85,22 +80,6 @@ public static partial class Scenes
 			}
 		}
 
-		// Blank placeholder clips for every clip field left empty.
-		static void FillClips(MonoBehaviour script)
-		{
-			foreach(FieldInfo f in script.GetType().GetFields())
-			{
-				if(f.FieldType == typeof(AudioClip) && f.GetValue(script) == null)
-				{
-					f.SetValue(script, Build.Clip(f.Name));
-				}
-				else if(f.FieldType == typeof(AudioClip[]) && (f.GetValue(script) == null || ((AudioClip[])f.GetValue(script)).Length == 0))
-				{
-					f.SetValue(script, new AudioClip[] { Build.Clip(f.Name + "0"), Build.Clip(f.Name + "1") });
-				}
-			}
-		}
-
 		static SquibSet Squib(string name)
 		{
 			SquibSet squib = Build.Obj<SquibSet>(name);
@@ -140,7 +119,7 @@ public static partial class Scenes
 			sounds.blankAudioPrefab = Prefab("BlankAudio", 1f);
 			sounds.metalSparkPrefab.AddComponent<AudioSource>();
 			sounds.blankAudioPrefab.AddComponent<AudioSource>();
-			FillClips(sounds);
+			Build.FillClips(sounds);
 
 			// Camera rig: ScrollingManager follows the hero with CameraRoot; the camera takes its shots under ShakeMe.
 			GameObject root = At(Build.Obj("CameraRoot"), heroX + 1.5f, 0f);
@@ -223,7 +202,7 @@ public static partial class Scenes
 			wave.ragePickup = Squib("RagePickup");
 			wave.rageEffect = Squib("RageEffect");
 			wave.wraithFX = Squib("WraithFX");
-			FillClips(wave);
+			Build.FillClips(wave);
 			Hud(hud, wave);
 
 			Scrolling(root, hero, night, area);
@@ -333,7 +312,7 @@ public static partial class Scenes
 			{
 				stats.scorePopups[i] = Label("ScorePopup", hud).gameObject.AddComponent<ScorePopup>();
 			}
-			FillClips(stats);
+			Build.FillClips(stats);
 
 			// Health: the meter of the hero's health shows (the last one for full health), the ankh for a statue.
 			wave.lifeMeters = new Renderer[wave.heroHealth + 1];

@@ -17,6 +17,12 @@ public static partial class Scenes
 		get { return PlayerPrefs.GetString("language") == "fr"; }
 	}
 
+	// A scene's own text in the chosen language.
+	static string Say(string en, string fr)
+	{
+		return French ? fr : en;
+	}
+
 	static void Language()
 	{
 		LanguageSelector selector = Build.Obj<LanguageSelector>("LanguageSelector");
@@ -40,7 +46,7 @@ public static partial class Scenes
 		intro.titleLogo2 = Build.Rend("TitleLogo2", root, false);
 		intro.black = Build.Rend("Black", root, false);
 		intro.thingsToFade = new Renderer[] { intro.black };
-		intro.tapToContinue = Build.Text("TapToContinue", root, French ? "Touchez pour continuer" : "Tap to continue");
+		intro.tapToContinue = Build.Text("TapToContinue", root, Say("Tap to continue", "Touchez pour continuer"));
 		intro.tapToContinue.renderer.enabled = false;
 		intro.tapTwice = Build.Rend("TapTwice", root, false);
 		intro.stormFX = Build.Obj<ParticleSystem>("StormFX", root);

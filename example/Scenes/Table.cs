@@ -19,14 +19,6 @@ public static partial class Scenes
 			"DragonsHoldButton", "HavenWoodsButton", "HellsBogButton", "KrakensReachButton", "KingTombButton" };
 		static readonly string[] areaNames = { "Crow's Landing", "Burning Sands", "Frost Wind Pass", "Titan Spine", "Dragon's Hold",
 			"Haven Wood", "Hell Bog", "Kraken Reach", "King Tomb" };
-		// Day scene names as MainSceneCamera spells them; the night scene adds "_night".
-		static readonly string[] areaScenes = { "CrowsLanding", "BurningSand", "FrostWind", "TitanSpine", "DragonsHold", "HavensWood",
-			"HellsBog", "KrakensReach", "KingTomb" };
-
-		static string Say(string en, string fr)
-		{
-			return French ? fr : en;
-		}
 
 		static Transform Spot(string name, Vector3 position, Vector3 euler, GameObject parent = null)
 		{
@@ -59,18 +51,6 @@ public static partial class Scenes
 			UIButton3D b = Btn(name, page, script, method);
 			b.gameObject.AddComponent<Seen>().blocker = bookCover;
 			return b;
-		}
-
-		// Blank placeholder clips for every clip field left empty.
-		static void Clips(MonoBehaviour script)
-		{
-			foreach(FieldInfo f in script.GetType().GetFields())
-			{
-				if(f.FieldType == typeof(AudioClip) && f.GetValue(script) == null)
-				{
-					f.SetValue(script, Build.Clip(f.Name));
-				}
-			}
 		}
 
 		static BookPage Page(string name, GameObject pages, out GameObject content)
@@ -124,7 +104,7 @@ public static partial class Scenes
 			table.musicLoop = music;
 			TableSounds sounds = Build.Obj<TableSounds>("TableSounds");
 			Build.Audio(sounds.gameObject);
-			Clips(sounds);
+			Build.FillClips(sounds);
 
 			// Candle (day or night for the next level) and the lights.
 			TableCandle candle = Build.Obj<TableCandle>("CandleHolder");
@@ -149,7 +129,7 @@ public static partial class Scenes
 			gold.purseLow = Build.Text("PurseLow", gold.gameObject, Say("A purse with a few coins", "Une bourse de quelques pièces")).gameObject;
 			gold.purseMedium = Build.Text("PurseMedium", gold.gameObject, Say("A bag of gold", "Un sac d'or")).gameObject;
 			gold.purseFull = Build.Text("PurseFull", gold.gameObject, Say("A heap of gold bags", "Un tas de sacs d'or")).gameObject;
-			Clips(gold);
+			Build.FillClips(gold);
 			table.tableGold = gold;
 			Btn("Gold", gold.gameObject, table, "GoldAmountButton");
 			Btn("Gems", gold.gameObject, table, "GemAmountButton");
@@ -229,7 +209,7 @@ public static partial class Scenes
 			GameObject go = Build.Obj("QuestScroll", holder);
 			Build.Audio(go);
 			QuestScroll scroll = go.AddComponent<QuestScroll>();
-			Clips(scroll);
+			Build.FillClips(scroll);
 			scroll.questTexts = new SpriteText[3];
 			scroll.questNews = new Renderer[3];
 			scroll.crosses = new Renderer[30];
@@ -474,8 +454,8 @@ public static partial class Scenes
 					continue;
 				}
 				loc.levelForQuests = (QuestManager.Quest.QuestLevel)Enum.Parse(typeof(QuestManager.Quest.QuestLevel), id);
-				loc.sceneName = areaScenes[i];
-				loc.nightSceneName = areaScenes[i] + "_night";
+				loc.sceneName = LevelBuild.scenes[i];
+				loc.nightSceneName = LevelBuild.scenes[i] + "_night";
 				loc.requiresCrowFromMap = i > 0 ? areaNames[i - 1] : "";
 				loc.mapName3d = Build.Text(id + "Name", loc.gameObject, area);
 				loc.mapName3d.gameObject.AddComponent<Seen>();
