@@ -65,6 +65,14 @@ public sealed class Play
 		return this;
 	}
 
+	// A save past the menu help with one familiar owned and equipped (its index in the equipment list).
+	public Play SaveFamiliar(int index, string name)
+	{
+		File.WriteAllText(Path.Combine(DataDir, "p31prefs.json"), "{\"ints\":{\"SeenMenuTutorial\":1,\"EquippedFamiliar\":" + index
+			+ "},\"dictionaries\":{\"Inventory\":{\"" + name + "\":1}}}");
+		return this;
+	}
+
 	public string Prefs
 	{
 		get { return System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(Path.Combine(DataDir, "p31prefs.json")), "\\s", ""); }

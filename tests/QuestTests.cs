@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 // Quests: progress in runs, the table's scroll, the book's quest page and the pause menu.
@@ -31,9 +30,7 @@ public class QuestTests
 		Assert.Contains("Popup: COMPLETED QUEST: SURVIVE AN ARROW HAIL", output);
 		Assert.Contains("PauseQuests: Walk 100 metres (0/100) /  / Survive an arrow hail (1/1)", output);
 
-		Play walk = new Play();
-		File.WriteAllText(Path.Combine(walk.DataDir, "p31prefs.json"),
-			"{\"ints\":{\"SeenMenuTutorial\":1,\"EquippedFamiliar\":2},\"dictionaries\":{\"Inventory\":{\"WarDragon\":1}}}");
+		Play walk = new Play().SaveFamiliar(2, "WarDragon");
 		output = walk.Run(Play.ToTable, "press CrowsLandingButton", "wait 2", "press TravelYes", "wait 20", "press Shield", "wait 3", Play.QuestPage);
 		Assert.Contains("QuestList: Walk 100 metres (100/100)", output);
 		Assert.Contains("\"QuestsCompleted\":1", walk.Prefs);

@@ -72,9 +72,7 @@ public class RunTests
 	[Fact]
 	public void WraithSlowsTimeOnceAndIsSpent()
 	{
-		Play play = new Play();
-		System.IO.File.WriteAllText(System.IO.Path.Combine(play.DataDir, "p31prefs.json"),
-			"{\"ints\":{\"SeenMenuTutorial\":1,\"EquippedFamiliar\":1},\"dictionaries\":{\"Inventory\":{\"Wraith\":1}}}");
+		Play play = new Play().SaveFamiliar(1, "Wraith");
 		string output = play.Run(Play.ToTable, Play.ToCrowsLanding, "press TutorialOk", "press Wraith", "show", "wait 11", "show");
 		Assert.Contains("WraithEffect: The wraith slows time", output);
 		Assert.DoesNotContain("Wraith", Play.LastShow(output));
@@ -84,9 +82,7 @@ public class RunTests
 	[Fact]
 	public void DragonCarriesTheHeroAheadOnceAndIsSpent()
 	{
-		Play play = new Play();
-		System.IO.File.WriteAllText(System.IO.Path.Combine(play.DataDir, "p31prefs.json"),
-			"{\"ints\":{\"SeenMenuTutorial\":1,\"EquippedFamiliar\":2},\"dictionaries\":{\"Inventory\":{\"WarDragon\":1}}}");
+		Play play = new Play().SaveFamiliar(2, "WarDragon");
 		string output = play.Run(Play.ToTable, "press CrowsLandingButton", "wait 2", "press TravelYes", "wait 3", "show", "wait 7", "show");
 		Assert.Contains("BeastName: Dragon", output);
 		Assert.Contains("Popup: 100m head start!", output);
