@@ -147,14 +147,11 @@ public class EnemyManager : MonoBehaviour
 	/// </summary>
 	public void KillNextEnemy()
 	{
-		Foe foe = NextFoe();
+		Foe foe = EndNextFoe(FoeState.Dying, deathTime);
 		if (foe == null)
 		{
 			return;
 		}
-		foe.state = FoeState.Dying;
-		foe.until = Time.time + deathTime;
-		Play(foe, foe.move.deathAnimation);
 		waveManager.DudeKilled();
 		if (foe.combo)
 		{
@@ -168,14 +165,20 @@ public class EnemyManager : MonoBehaviour
 	/// </summary>
 	public void StrikeNextEnemy()
 	{
+		EndNextFoe(FoeState.Striking, strikeTime);
+	}
+
+	// The first enemy still fighting dies or strikes, and is removed after that many seconds.
+	private Foe EndNextFoe(FoeState state, float seconds)
+	{
 		Foe foe = NextFoe();
-		if (foe == null)
+		if (foe != null)
 		{
-			return;
+			foe.state = state;
+			foe.until = Time.time + seconds;
+			Play(foe, state == FoeState.Dying ? foe.move.deathAnimation : foe.move.attackAnimation);
 		}
-		foe.state = FoeState.Striking;
-		foe.until = Time.time + strikeTime;
-		Play(foe, foe.move.attackAnimation);
+		return foe;
 	}
 
 	/// <summary>
