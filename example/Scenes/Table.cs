@@ -486,18 +486,25 @@ public class Seen : MonoBehaviour
 	public bool onlyHide;
 	public Behaviour viewer;
 	public Collider blocker;
+	SpriteText text;
+	bool isButton;
+
+	void Start()
+	{
+		text = GetComponent<SpriteText>();
+		isButton = GetComponent<UIButton3D>() != null;
+	}
 
 	void LateUpdate()
 	{
 		bool near = transform.position.sqrMagnitude < 1e8f && (viewer == null || viewer.enabled);
-		SpriteText text = GetComponent<SpriteText>();
 		Renderer r = renderer;
 		bool opaque = (text == null || text.color.a > 0.05f) && (r == null || r.sharedMaterial == null || r.sharedMaterial.color.a > 0.05f);
 		if(r != null)
 		{
 			r.enabled = onlyHide ? r.enabled && near : near && opaque;
 		}
-		if(GetComponent<UIButton3D>() != null && collider != null)
+		if(isButton && collider != null)
 		{
 			collider.enabled = near && (blocker == null || !blocker.enabled);
 		}
