@@ -122,11 +122,6 @@ public class HeroController : MonoBehaviour
 		if (Hero.hero)
 		{
 			startX = Hero.hero.transform.position.x;
-			if (scrollingManager && !scrollingManager.heroTransform)
-			{
-				scrollingManager.heroTransform = Hero.hero.transform;
-				scrollingManager.heroRoot = Hero.hero.heroRoot;
-			}
 		}
 		// An owned dragon familiar carries the hero its statBonus metres (read by WaveManager.Start).
 		int equipped = SaveState.EquippedFamiliar;

@@ -56,7 +56,6 @@ public static class QuestManager
 	public static bool nightMode;
 
 	static List<Quest> quests;
-	static Dictionary<string, string> texts;
 	static int totalCrosses;
 	static int metersThisRun;
 
@@ -267,27 +266,14 @@ public static class QuestManager
 	}
 
 	/// <summary>
-	/// Localised text from the "text" lines of the quest data.
-	/// </summary>
-	public static string Text(string key)
-	{
-		if (texts == null)
-		{
-			Load();
-		}
-		return texts.ContainsKey(key) ? texts[key] : key;
-	}
-
-	/// <summary>
-	/// Reads Resources/quests.txt: lines "level|crosses|gold|gems|English|French",
-	/// "quest|id|counter|area or -|target|crosses|English|French" and "text|key|English|French";
+	/// Reads Resources/quests.txt: lines "level|crosses|gold|gems|English|French"
+	/// and "quest|id|counter|area or -|target|crosses|English|French";
 	/// empty lines and lines starting with '*' are skipped.
 	/// </summary>
 	static void Load()
 	{
 		playerLevels = new List<PlayerLevel>();
 		quests = new List<Quest>();
-		texts = new Dictionary<string, string>();
 		totalCrosses = 0;
 		int language = SaveState.region == "fr" ? 1 : 0;
 		TextAsset data = Resources.Load("quests") as TextAsset;
@@ -314,10 +300,6 @@ public static class QuestManager
 				quest.crossReward = int.Parse(field[5]);
 				quest.questName = field[6 + language];
 				quests.Add(quest);
-			}
-			else if (field[0] == "text")
-			{
-				texts[field[1]] = field[2 + language];
 			}
 		}
 	}

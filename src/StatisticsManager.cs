@@ -40,7 +40,7 @@ public class StatisticsManager : MonoBehaviour
 		/// </summary>
 		public int LeftString(float goldBonusPerEnemy, float goldBonusPerArrowHail)
 		{
-			leftString = QuestManager.Text("statKills") + "\n" + QuestManager.Text("statPerfect") + "\n" + QuestManager.Text("statGood") + "\n" + QuestManager.Text("statHails") + "\n" + QuestManager.Text("statGold");
+			leftString = SaveState.txt["statKills"] + "\n" + SaveState.txt["statPerfect"] + "\n" + SaveState.txt["statGood"] + "\n" + SaveState.txt["statHails"] + "\n" + SaveState.txt["statGold"];
 			return leftString.Split('\n').Length;
 		}
 

@@ -106,9 +106,6 @@ public static partial class Scenes
 			{
 				Random.seed = int.Parse(seed);
 			}
-			// QuestLevel lists the areas in the map's order.
-			QuestManager.currentLevel = (QuestManager.Quest.QuestLevel)area;
-			QuestManager.nightMode = night;
 
 			Hero hero = MakeHero();
 			Build.Obj<PlayMakerFSM>("PlaymakerEffect");
@@ -617,16 +614,5 @@ public class RageLabel : MonoBehaviour
 	void Update()
 	{
 		renderer.enabled = StatisticsManager.rageActive;
-	}
-}
-
-// The first run's game tutorial (WaveManager.TutorialPop shows it and holds time): closing it lets the run go on.
-public class GameTutorial : MonoBehaviour
-{
-	public void Close()
-	{
-		SaveState.SeenGameTutorial = true;
-		Time.timeScale = 1f;
-		gameObject.SetActive(false);
 	}
 }
