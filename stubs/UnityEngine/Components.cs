@@ -1,15 +1,12 @@
 // Stand-in for the Unity engine's built-in components and assets (renderers, cameras, sound, animation, particles).
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace UnityEngine
 {
 	public enum WrapMode
 	{
 		Default = 0,
-		Once = 1,
-		Clamp = 1,
 		Loop = 2,
 		PingPong = 4,
 		ClampForever = 8
@@ -18,39 +15,21 @@ namespace UnityEngine
 	public enum CameraClearFlags
 	{
 		Skybox = 1,
-		Color = 2,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
+		Depth = 3
 	}
 
 	public enum LightType
 	{
-		Spot,
 		Directional,
 		Point
 	}
 
 	public class Shader : Object
 	{
-		static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
-
-		public static Shader Find(string name)
-		{
-			if (!found.TryGetValue(name, out Shader s))
-			{
-				s = new Shader();
-				s.name = name;
-				found[name] = s;
-			}
-			return s;
-		}
 	}
 
 	public class Texture : Object
 	{
-		public int width;
-		public int height;
 	}
 
 	public class Texture2D : Texture
@@ -68,11 +47,6 @@ namespace UnityEngine
 
 		public Material()
 		{
-		}
-
-		public Material(Shader shader)
-		{
-			this.shader = shader;
 		}
 
 		public Material(Material source)
@@ -99,7 +73,6 @@ namespace UnityEngine
 		public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
 		public Color GetColor(string propertyName) { return colors.TryGetValue(propertyName, out Color c) ? c : Color.white; }
 		public void SetFloat(string propertyName, float value) { floats[propertyName] = value; }
-		public float GetFloat(string propertyName) { return floats.TryGetValue(propertyName, out float f) ? f : 0f; }
 		public void SetTexture(string propertyName, Texture value) { textures[propertyName] = value; }
 		public Texture GetTexture(string propertyName) { return textures.TryGetValue(propertyName, out Texture t) ? t : null; }
 	}
@@ -188,41 +161,12 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f;
-		public float nearClipPlane = 0.3f;
-		public float farClipPlane = 1000f;
 		public bool orthographic;
 		public float orthographicSize = 5f;
 		public float depth;
-		public int cullingMask = -1;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
 		public Rect rect = new Rect(0f, 0f, 1f, 1f);
 		public float[] layerCullDistances = new float[32];
-
-		// First enabled camera in an active object tagged "MainCamera", else the first enabled one.
-		public static Camera main
-		{
-			get
-			{
-				Camera first = null;
-				foreach (Object o in FindObjectsOfType(typeof(Camera)))
-				{
-					Camera c = o as Camera;
-					if (c == null || !c.enabled || !c.gameObject.activeInHierarchy)
-					{
-						continue;
-					}
-					if (c.gameObject.tag == "MainCamera")
-					{
-						return c;
-					}
-					if (first == null)
-					{
-						first = c;
-					}
-				}
-				return first;
-			}
-		}
 
 		public Rect pixelRect
 		{
@@ -252,21 +196,11 @@ namespace UnityEngine
 			}
 			return new Vector3(p.x + (local.x / w + 1f) * 0.5f * p.width, p.y + (local.y / h + 1f) * 0.5f * p.height, local.z);
 		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			Rect p = pixelRect;
-			float h = HalfHeight(position.z);
-			float w = h * aspect;
-			Vector3 local = new Vector3(((position.x - p.x) / p.width * 2f - 1f) * w, ((position.y - p.y) / p.height * 2f - 1f) * h, position.z);
-			return transform.position + transform.rotation * local;
-		}
 	}
 
 	public class Light : Behaviour
 	{
 		public LightType type = LightType.Point;
-		public Color color = Color.white;
 		public float intensity = 1f;
 		public float range = 10f;
 	}
@@ -280,7 +214,6 @@ namespace UnityEngine
 	public class AudioListener : Behaviour
 	{
 		public static float volume = 1f;
-		public static bool pause;
 	}
 
 	// Plays nothing; isPlaying is true from Play() until clip.length seconds of game time have
@@ -289,24 +222,14 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
 		bool playing;
 		bool paused;
 		float startTime;
-		float pausedAt;
 
 		public bool isPlaying
 		{
 			get { return playing && !paused && (loop || clip == null || Time.time - startTime < clip.length); }
-		}
-
-		public float time
-		{
-			get { return !playing ? 0f : paused ? pausedAt : Time.time - startTime; }
-			set { startTime = Time.time - value; pausedAt = value; }
 		}
 
 		public void Play()
@@ -326,16 +249,11 @@ namespace UnityEngine
 		{
 			if (isPlaying)
 			{
-				pausedAt = Time.time - startTime;
 				paused = true;
 			}
 		}
 
 		public void PlayOneShot(AudioClip clip)
-		{
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
 		}
 	}
@@ -349,15 +267,13 @@ namespace UnityEngine
 	// The time of a state is worked out from Time.time when read, so no per-frame update is needed.
 	public class AnimationState
 	{
-		readonly Animation owner;
 		float baseTime;
 		float stamp;
 		float speedValue = 1f;
 		bool on;
 
-		internal AnimationState(Animation owner, string name, AnimationClip clip, WrapMode wrapMode)
+		internal AnimationState(string name, AnimationClip clip, WrapMode wrapMode)
 		{
-			this.owner = owner;
 			this.name = name;
 			this.clip = clip;
 			length = clip != null ? clip.length : 1f;
@@ -387,29 +303,6 @@ namespace UnityEngine
 			{
 				baseTime = value;
 				stamp = Time.time;
-			}
-		}
-
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
-
-		public bool enabled
-		{
-			get
-			{
-				owner.Resolve();
-				return on && !Ended();
-			}
-			set
-			{
-				if (value != on)
-				{
-					Rebase();
-					on = value;
-				}
 			}
 		}
 
@@ -458,28 +351,12 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		[SerializeField]
 		AnimationClip[] m_Animations = new AnimationClip[0];
-		[SerializeField]
-		WrapMode m_WrapMode;
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		readonly Queue<AnimationState> queue = new Queue<AnimationState>();
 		[NonSerialized]
 		AnimationState current;
-
-		public WrapMode wrapMode
-		{
-			get { return m_WrapMode; }
-			set
-			{
-				m_WrapMode = value;
-				foreach (AnimationState s in states.Values)
-				{
-					s.wrapMode = value;
-				}
-			}
-		}
 
 		public AnimationState this[string name]
 		{
@@ -488,7 +365,7 @@ namespace UnityEngine
 				if (!states.TryGetValue(name, out AnimationState s))
 				{
 					AnimationClip c = GetClip(name);
-					s = new AnimationState(this, name, c, c != null && c.wrapMode != WrapMode.Default ? c.wrapMode : m_WrapMode);
+					s = new AnimationState(name, c, c != null ? c.wrapMode : WrapMode.Default);
 					states[name] = s;
 				}
 				return s;
@@ -535,33 +412,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isPlaying
-		{
-			get
-			{
-				Resolve();
-				foreach (AnimationState s in states.Values)
-				{
-					if (s.Running)
-					{
-						return true;
-					}
-				}
-				return false;
-			}
-		}
-
-		public bool IsPlaying(string name)
-		{
-			Resolve();
-			return states.TryGetValue(name, out AnimationState s) && s.Running;
-		}
-
-		public bool Play()
-		{
-			return clip != null && Play(clip.name ?? string.Empty);
-		}
-
 		public bool Play(string animation)
 		{
 			AnimationState s = this[animation];
@@ -604,33 +454,10 @@ namespace UnityEngine
 			return s;
 		}
 
-		public void Blend(string animation, float targetWeight = 1f, float fadeLength = 0.3f)
-		{
-			AnimationState s = this[animation];
-			if (!s.Running)
-			{
-				s.Start(Time.time);
-			}
-			s.weight = targetWeight;
-		}
-
 		public void Stop()
 		{
 			StopAll();
 			current = null;
-		}
-
-		public void Stop(string name)
-		{
-			if (states.TryGetValue(name, out AnimationState s))
-			{
-				s.Halt();
-				if (s == current)
-				{
-					current = null;
-					queue.Clear();
-				}
-			}
 		}
 
 		void StopAll()
@@ -645,20 +472,15 @@ namespace UnityEngine
 
 	public class ParticleEmitter : Component
 	{
-		public bool enabled = true;
 		public bool emit = true;
 		public float minEmission = 50f;
-		public float maxEmission = 50f;
 		public int particleCount;
 
 		public void Emit() { particleCount += Mathf.RoundToInt(minEmission); }
-		public void Emit(int count) { particleCount += count; }
-		public void ClearParticles() { particleCount = 0; }
 	}
 
 	public class ParticleAnimator : Component
 	{
-		public bool autodestruct;
 		public Color[] colorAnimation = new Color[] { Color.white, Color.white, Color.white, Color.white, Color.white };
 	}
 
@@ -666,11 +488,8 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public bool enableEmission = true;
-		public float emissionRate = 10f;
 		public bool loop = true;
 		public float duration = 5f;
-		public bool playOnAwake = true;
-		public int particleCount;
 		bool playing;
 		float startTime;
 
@@ -693,14 +512,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Clear(bool withChildren = true)
-		{
-			foreach (ParticleSystem p in Family(withChildren))
-			{
-				p.particleCount = 0;
-			}
-		}
-
 		IEnumerable<ParticleSystem> Family(bool withChildren)
 		{
 			return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new ParticleSystem[] { this };
@@ -711,18 +522,12 @@ namespace UnityEngine
 	{
 		readonly string content;
 
-		public TextAsset()
-		{
-			content = string.Empty;
-		}
-
 		public TextAsset(string text)
 		{
 			content = text ?? string.Empty;
 		}
 
 		public string text { get { return content; } }
-		public byte[] bytes { get { return Encoding.UTF8.GetBytes(content); } }
 		public override string ToString() { return content; }
 	}
 }

@@ -33,7 +33,6 @@ namespace UnityEngine
 
 		internal static int NextId() { return ++lastId; }
 
-		public int GetInstanceID() { return id; }
 
 		public override string ToString() { return destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
 
@@ -53,11 +52,9 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) { return Engine.Clone(original, false, Vector3.zero, Quaternion.identity); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, true, position, rotation); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, false, Vector3.zero, Quaternion.identity); }
 
 		public static void Destroy(Object obj, float t = 0f) { Engine.QueueDestroy(obj, t); }
 		public static void DestroyObject(Object obj, float t = 0f) { Engine.QueueDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) { Engine.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -72,7 +69,6 @@ namespace UnityEngine
 			return found.Length > 0 ? found[0] : null;
 		}
 
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
 		// Only objects in the scene whose GameObject is active, as in the engine.
 		public static Object[] FindObjectsOfType(Type type)
@@ -91,7 +87,6 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
 	}
 
 	public class GameObject : Object
@@ -114,17 +109,9 @@ namespace UnityEngine
 			Engine.objects.Add(this);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type type in components)
-				AddComponent(type);
-		}
-
 		public Transform transform { get { return ownTransform; } }
-		public GameObject gameObject { get { return this; } }
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
-		public bool activeSelf { get { return selfActive; } }
 		public bool activeInHierarchy
 		{
 			get { return selfActive && (ownTransform.parentTransform == null || ownTransform.parentTransform.gameObject.activeInHierarchy); }
@@ -163,14 +150,6 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-			if (!c.destroyed && c.GetType().Name == type)
-				return c;
-			return null;
-		}
 
 		public Component[] GetComponents(Type type) { return components.FindAll(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
 		public T[] GetComponents<T>() { return Array.ConvertAll(GetComponents(typeof(T)), c => (T)(object)c); }
@@ -218,14 +197,9 @@ namespace UnityEngine
 			return Array.ConvertAll(GetComponentsInChildren(typeof(T), includeInactive), c => (T)(object)c);
 		}
 
-		public void SendMessage(string methodName) { Engine.Send(this, methodName, null, SendMessageOptions.RequireReceiver, false); }
-		public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, SendMessageOptions.RequireReceiver, false); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, options, false); }
-		public void SendMessage(string methodName, SendMessageOptions options) { Engine.Send(this, methodName, null, options, false); }
-		public void BroadcastMessage(string methodName) { Engine.Send(this, methodName, null, SendMessageOptions.RequireReceiver, true); }
-		public void BroadcastMessage(string methodName, object value) { Engine.Send(this, methodName, value, SendMessageOptions.RequireReceiver, true); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, options, true); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { Engine.Send(this, methodName, null, options, true); }
+		public void SendMessage(string methodName) { Engine.Send(this, methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, options); }
+		public void SendMessage(string methodName, SendMessageOptions options) { Engine.Send(this, methodName, null, options); }
 
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -234,7 +208,6 @@ namespace UnityEngine
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 	}
 
 	public class Component : Object
@@ -244,25 +217,11 @@ namespace UnityEngine
 		public GameObject gameObject { get { return owner; } }
 		public Transform transform { get { return owner == null ? null : owner.transform; } }
 		public override string name { get { return owner == null ? base.name : owner.name; } set { if (owner == null) base.name = value; else owner.name = value; } }
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
-		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 		public T GetComponent<T>() { return owner.GetComponent<T>(); }
-		public Component GetComponent(string type) { return owner.GetComponent(type); }
-		public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
-		public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-		public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
-		public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return owner.GetComponentsInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
 
 		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
-		public void BroadcastMessage(string methodName) { owner.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object value) { owner.BroadcastMessage(methodName, value); }
-		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { owner.BroadcastMessage(methodName, value, options); }
 
 		public Camera camera { get { return owner.camera; } }
 		public Renderer renderer { get { return owner.renderer; } }
@@ -271,7 +230,6 @@ namespace UnityEngine
 		public ParticleEmitter particleEmitter { get { return owner.particleEmitter; } }
 		public ParticleSystem particleSystem { get { return owner.particleSystem; } }
 		public Collider collider { get { return owner.collider; } }
-		public Light light { get { return owner.light; } }
 	}
 
 	public class Behaviour : Component
@@ -300,35 +258,21 @@ namespace UnityEngine
 		// scene builder and waiting for it to return.
 		internal bool awoken, live, started, pending;
 
-		public static void print(object message) { Debug.Log(message); }
 
 		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation { target = this, method = methodName, due = Time.time + time }); }
 
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Engine.invokes.Add(new Engine.Invocation { target = this, method = methodName, due = Time.time + time, repeat = repeatRate });
-		}
 
-		public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.target == this); }
-		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.target == this && i.method == methodName); }
-		public bool IsInvoking() { return Engine.invokes.Exists(i => i.target == this); }
-		public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.target == this && i.method == methodName); }
-
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			object result = Engine.CallMessage(this, methodName, value, true);
 			if (result is IEnumerator routine)
-				return Engine.StartCoroutine(this, routine, methodName);
+				return Engine.StartCoroutine(this, routine);
 			Host.Output("Coroutine '" + methodName + "' couldn't be started!");
 			return null;
 		}
 
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
-		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 	}
 }

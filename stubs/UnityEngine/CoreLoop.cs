@@ -26,7 +26,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object waitingFor;
 		internal float resumeTime;
@@ -38,7 +37,6 @@ namespace UnityEngine
 	{
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
-		public int priority { get; set; }
 		public bool allowSceneActivation { get; set; } = true;
 	}
 
@@ -49,7 +47,6 @@ namespace UnityEngine
 			internal MonoBehaviour target;
 			internal string method;
 			internal float due;
-			internal float repeat;
 		}
 
 		sealed class PendingLoad
@@ -141,17 +138,15 @@ namespace UnityEngine
 			{
 				object result = Call(target, m, null);
 				if (result is IEnumerator routine && !target.destroyed)
-					StartCoroutine(target, routine, null);
+					StartCoroutine(target, routine);
 			}
 		}
 
-		internal static void Send(GameObject go, string name, object value, SendMessageOptions options, bool broadcast)
+		internal static void Send(GameObject go, string name, object value, SendMessageOptions options)
 		{
 			bool received = false;
 			List<Component> targets = new List<Component>();
-			if (broadcast)
-				go.Collect(typeof(MonoBehaviour), false, targets, false);
-			else if (go.activeInHierarchy)
+			if (go.activeInHierarchy)
 				targets.AddRange(go.components);
 			foreach (Component c in targets)
 			{
@@ -212,7 +207,7 @@ namespace UnityEngine
 		static void Sleep(MonoBehaviour mb, bool stopCoroutines)
 		{
 			if (stopCoroutines)
-				StopCoroutines(mb, c => true);
+				StopCoroutines(mb);
 			if (mb.live)
 			{
 				mb.live = false;
@@ -537,7 +532,7 @@ namespace UnityEngine
 
 		// ---- coroutines ----
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null)
 				return null;
@@ -546,17 +541,17 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+			Coroutine co = new Coroutine { owner = owner, routine = routine };
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			Resume(co);
 			return co;
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> which)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in coroutines)
-			if (co.owner == owner && which(co))
+			if (co.owner == owner)
 				co.done = true;
 		}
 
@@ -637,15 +632,9 @@ namespace UnityEngine
 			{
 				if (!invokes.Contains(inv) || inv.due > Time.time)
 					continue;
-				if (inv.repeat > 0f)
-					inv.due += inv.repeat;
-				else
-					invokes.Remove(inv);
+				invokes.Remove(inv);
 				if (inv.target.destroyed)
-				{
-					invokes.Remove(inv);
 					continue;
-				}
 				MethodInfo m = FindMethod(inv.target.GetType(), inv.method, false);
 				if (m == null)
 				{

@@ -30,62 +30,42 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Return = 13,
 		Escape = 27,
-		Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127,
 		UpArrow = 273,
 		DownArrow = 274,
 		RightArrow = 275,
 		LeftArrow = 276,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		Menu = 319,
-		Mouse0 = 323, Mouse1, Mouse2
+		Mouse0 = 323
 	}
 
 	public enum TouchPhase
 	{
-		Began = 0,
-		Moved = 1,
-		Stationary = 2,
-		Ended = 3,
-		Canceled = 4
+		Began = 0
 	}
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
-	// Set by the host: each queued event belongs to one frame; the down/up edges last that frame.
+	// Set by the host: each queued event belongs to one frame; the down edge lasts that frame.
 	public static class Input
 	{
-		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 		static readonly List<KeyValuePair<int, Action>> queue = new List<KeyValuePair<int, Action>>();
 		static int nextFreeFrame;
 		static Touch[] touchList = new Touch[0];
 
 		public static Vector3 mousePosition { get; private set; }
-		public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
 		public static int touchCount { get { return touchList.Length; } }
 
 		public static Touch GetTouch(int index) { return touchList[index]; }
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
 		// A press on the next free frame and the release on the frame after it.
 		internal static void QueuePress(KeyCode key, Vector3? at)
@@ -102,7 +82,6 @@ namespace UnityEngine
 			queue.Add(new KeyValuePair<int, Action>(frame + 1, () =>
 			{
 				held.Remove(key);
-				up.Add(key);
 			}));
 		}
 
@@ -117,7 +96,6 @@ namespace UnityEngine
 		internal static void EndFrame()
 		{
 			down.Clear();
-			up.Clear();
 		}
 	}
 
@@ -140,7 +118,6 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 		public static string loadedLevelName { get; internal set; } = "";
 		public static int loadedLevel { get; internal set; } = -1;
 
@@ -158,13 +135,8 @@ namespace UnityEngine
 		}
 
 		public static void LoadLevel(string name) { Engine.RequestLoad(name, false, false); }
-		public static void LoadLevel(int index) { LoadLevel(SceneName(index)); }
 		public static void LoadLevelAdditive(string name) { Engine.RequestLoad(name, true, false); }
 		public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestLoad(name, false, true); }
-		public static AsyncOperation LoadLevelAsync(int index) { return LoadLevelAsync(SceneName(index)); }
-		public static AsyncOperation LoadLevelAdditiveAsync(string name) { return Engine.RequestLoad(name, true, true); }
-
-		static string SceneName(int index) { return index >= 0 && index < Engine.sceneOrder.Count ? Engine.sceneOrder[index] : null; }
 
 		public static void Quit()
 		{
@@ -206,8 +178,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true, progress = 1f }; }
 	}
 
@@ -216,8 +186,6 @@ namespace UnityEngine
 	{
 		internal sealed class Stored
 		{
-			public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-			public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
 			public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
 		}
 
@@ -238,39 +206,11 @@ namespace UnityEngine
 			}
 		}
 
-		static T Get<T>(Dictionary<string, T> from, string key, T defaultValue) { return from.TryGetValue(key, out T v) ? v : defaultValue; }
+		public static string GetString(string key, string defaultValue = "") { return Values.strings.TryGetValue(key, out string v) ? v : defaultValue; }
 
-		static void Set<T>(Dictionary<string, T> into, string key, T value)
+		public static void SetString(string key, string value)
 		{
-			Remove(key);
-			into[key] = value;
-			Save();
-		}
-
-		static void Remove(string key)
-		{
-			Values.ints.Remove(key);
-			Values.floats.Remove(key);
-			Values.strings.Remove(key);
-		}
-
-		public static int GetInt(string key, int defaultValue = 0) { return Get(Values.ints, key, defaultValue); }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Get(Values.floats, key, defaultValue); }
-		public static string GetString(string key, string defaultValue = "") { return Get(Values.strings, key, defaultValue); }
-		public static void SetInt(string key, int value) { Set(Values.ints, key, value); }
-		public static void SetFloat(string key, float value) { Set(Values.floats, key, value); }
-		public static void SetString(string key, string value) { Set(Values.strings, key, value ?? ""); }
-		public static bool HasKey(string key) { return Values.ints.ContainsKey(key) || Values.floats.ContainsKey(key) || Values.strings.ContainsKey(key); }
-
-		public static void DeleteKey(string key)
-		{
-			Remove(key);
-			Save();
-		}
-
-		public static void DeleteAll()
-		{
-			values = new Stored();
+			Values.strings[key] = value ?? "";
 			Save();
 		}
 
@@ -286,8 +226,6 @@ namespace UnityEngine
 		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 
 		public static void Log(object message) { Host.Output(Text(message)); }
-		public static void LogWarning(object message) { Host.Output("[warning] " + Text(message)); }
 		public static void LogError(object message) { Host.Output("[error] " + Text(message)); }
-		public static void LogException(Exception exception) { Engine.Report(exception); }
 	}
 }

@@ -36,10 +36,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentTransform == null ? localScl : Vector3.Scale(parentTransform.lossyScale, localScl); } }
 
-		public Vector3 forward { get { return rotation * new Vector3(0f, 0f, 1f); } }
-		public Vector3 right { get { return rotation * new Vector3(1f, 0f, 0f); } }
-		public Vector3 up { get { return rotation * new Vector3(0f, 1f, 0f); } }
-
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 inParent = localRot * Vector3.Scale(localScl, p) + localPos;
@@ -59,11 +55,7 @@ namespace UnityEngine
 		public Transform parent { get { return parentTransform; } set { SetParent(value, true); } }
 
 		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-
-		public void SetParent(Transform newParent) { SetParent(newParent, true); }
 
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
@@ -93,12 +85,6 @@ namespace UnityEngine
 				localScl = newParent == null ? worldScale : Vector3.Scale(worldScale, Inverse(newParent.lossyScale));
 			}
 			Engine.ActivationChanged(gameObject, wasActive);
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in children.ToArray())
-				child.parent = null;
 		}
 
 		// A path of child names below this transform, e.g. "TombText/PlayerName"; inactive ones too.
@@ -132,8 +118,6 @@ namespace UnityEngine
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
 		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
 
-		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
-
 		public void Rotate(Vector3 eulerAngles, Space relativeTo)
 		{
 			Quaternion turn = Quaternion.Euler(eulerAngles);
@@ -143,17 +127,6 @@ namespace UnityEngine
 				rotation = turn * rotation;
 		}
 
-		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
 		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) { Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo); }
-
-		public void LookAt(Transform target) { LookAt(target.position); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, new Vector3(0f, 1f, 0f)); }
-
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-		{
-			Vector3 direction = worldPosition - position;
-			if (direction != Vector3.zero)
-				rotation = Quaternion.LookRotation(direction, worldUp);
-		}
 	}
 }

@@ -16,26 +16,11 @@ namespace UnityEngine
 			this.y = y;
 		}
 
-		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-
 		public float magnitude { get { return Mathf.Sqrt(x * x + y * y); } }
-		public float sqrMagnitude { get { return x * x + y * y; } }
 		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
 
-		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
-		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-		public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
-		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-		public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
-		public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
-		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
-
-		public override bool Equals(object other) { return other is Vector2 v && x.Equals(v.x) && y.Equals(v.y); }
-		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y); }
 	}
 
 	[Serializable]
@@ -70,10 +55,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static Vector3 Cross(Vector3 a, Vector3 b)
-		{
-			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-		}
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 		public static float Distance(Vector3 a, Vector3 b) { return (a - b).magnitude; }
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
@@ -94,7 +75,6 @@ namespace UnityEngine
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
@@ -201,45 +181,6 @@ namespace UnityEngine
 			return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
 		}
 
-		public static Quaternion LookRotation(Vector3 forward) { return LookRotation(forward, Vector3.up); }
-
-		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
-		{
-			Vector3 f = forward.normalized;
-			if (f.sqrMagnitude < 1E-10f)
-			{
-				return identity;
-			}
-			Vector3 r = Vector3.Cross(upwards, f).normalized;
-			if (r.sqrMagnitude < 1E-10f)
-			{
-				r = Vector3.Cross(f.y > 0f ? Vector3.back : Vector3.forward, f).normalized;
-			}
-			Vector3 u = Vector3.Cross(f, r);
-			float m00 = r.x, m01 = u.x, m02 = f.x;
-			float m10 = r.y, m11 = u.y, m12 = f.y;
-			float m20 = r.z, m21 = u.z, m22 = f.z;
-			float trace = m00 + m11 + m22;
-			float s;
-			if (trace > 0f)
-			{
-				s = Mathf.Sqrt(trace + 1f) * 2f;
-				return new Quaternion((m21 - m12) / s, (m02 - m20) / s, (m10 - m01) / s, 0.25f * s);
-			}
-			if (m00 > m11 && m00 > m22)
-			{
-				s = Mathf.Sqrt(1f + m00 - m11 - m22) * 2f;
-				return new Quaternion(0.25f * s, (m01 + m10) / s, (m02 + m20) / s, (m21 - m12) / s);
-			}
-			if (m11 > m22)
-			{
-				s = Mathf.Sqrt(1f + m11 - m00 - m22) * 2f;
-				return new Quaternion((m01 + m10) / s, 0.25f * s, (m12 + m21) / s, (m02 - m20) / s);
-			}
-			s = Mathf.Sqrt(1f + m22 - m00 - m11) * 2f;
-			return new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s);
-		}
-
 		public static Quaternion operator *(Quaternion a, Quaternion b)
 		{
 			return new Quaternion(
@@ -260,13 +201,6 @@ namespace UnityEngine
 				(xy + wz) * p.x + (1f - (xx + zz)) * p.y + (yz - wx) * p.z,
 				(xz - wy) * p.x + (yz + wx) * p.y + (1f - (xx + yy)) * p.z);
 		}
-
-		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
-		public override bool Equals(object other) { return other is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w); }
-		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
-		public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
 	}
 
 	[Serializable]
@@ -285,10 +219,6 @@ namespace UnityEngine
 			this.a = a;
 		}
 
-		public Color(float r, float g, float b) : this(r, g, b, 1f)
-		{
-		}
-
 		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
@@ -302,9 +232,6 @@ namespace UnityEngine
 			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
 
-		public static Color operator *(Color a, Color b) { return new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a); }
-		public static Color operator *(Color a, float d) { return new Color(a.r * d, a.g * d, a.b * d, a.a * d); }
-		public static Color operator *(float d, Color a) { return a * d; }
 		public static bool operator ==(Color a, Color b) { return a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a; }
 		public static bool operator !=(Color a, Color b) { return !(a == b); }
 
@@ -325,7 +252,6 @@ namespace UnityEngine
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
 		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
@@ -333,14 +259,6 @@ namespace UnityEngine
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
-
-		public static int Max(params int[] values)
-		{
-			if (values.Length == 0) return 0;
-			int m = values[0];
-			for (int i = 1; i < values.Length; i++) if (values[i] > m) m = values[i];
-			return m;
-		}
 
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
@@ -414,14 +332,6 @@ namespace UnityEngine
 			inTangent = 0f;
 			outTangent = 0f;
 		}
-
-		public Keyframe(float time, float value, float inTangent, float outTangent)
-		{
-			this.time = time;
-			this.value = value;
-			this.inTangent = inTangent;
-			this.outTangent = outTangent;
-		}
 	}
 
 	[Serializable]
@@ -429,10 +339,6 @@ namespace UnityEngine
 	{
 		[SerializeField]
 		Keyframe[] m_Curve = new Keyframe[0];
-
-		public AnimationCurve()
-		{
-		}
 
 		public AnimationCurve(params Keyframe[] keys)
 		{
@@ -451,26 +357,6 @@ namespace UnityEngine
 		}
 
 		public Keyframe this[int index] { get { return m_Curve[index]; } }
-
-		public int length { get { return m_Curve.Length; } }
-
-		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-
-		public int AddKey(Keyframe key)
-		{
-			for (int i = 0; i < m_Curve.Length; i++)
-			{
-				if (m_Curve[i].time == key.time)
-				{
-					return -1;
-				}
-			}
-			Keyframe[] k = new Keyframe[m_Curve.Length + 1];
-			m_Curve.CopyTo(k, 0);
-			k[m_Curve.Length] = key;
-			keys = k;
-			return Array.FindIndex(m_Curve, e => e.time == key.time);
-		}
 
 		// Cubic Hermite between keys with their tangents (zero tangents ease in and out, a tangent
 		// equal to the slope is linear, an infinite one holds the value); clamped outside the keys.

@@ -3,13 +3,7 @@ using System;
 
 namespace UnityEngine.SocialPlatforms
 {
-	public interface IUserProfile
-	{
-		string userName { get; }
-		string id { get; }
-	}
-
-	public interface ILocalUser : IUserProfile
+	public interface ILocalUser
 	{
 		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
@@ -52,8 +46,6 @@ namespace UnityEngine.SocialPlatforms
 
 	public class LocalUser : ILocalUser
 	{
-		public string userName { get { return string.Empty; } }
-		public string id { get { return string.Empty; } }
 		public bool authenticated { get { return false; } }
 
 		public void Authenticate(Action<bool> callback)

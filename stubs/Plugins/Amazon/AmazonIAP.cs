@@ -5,8 +5,6 @@ using System.Collections.Generic;
 public class AmazonReceipt
 {
 	public string sku;
-	public string type;
-	public string token;
 }
 
 #pragma warning disable 67

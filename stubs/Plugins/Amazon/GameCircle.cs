@@ -2,20 +2,17 @@
 using System;
 using System.Collections.Generic;
 
-public enum GameCirclePopupLocation { TOP_LEFT, TOP_CENTER, TOP_RIGHT, BOTTOM_LEFT, BOTTOM_CENTER, BOTTOM_RIGHT }
+public enum GameCirclePopupLocation { BOTTOM_CENTER }
 
 public class AGSProfile
 {
 	public string alias;
-	public string playerId;
 }
 
 public class AGSAchievement
 {
 	public string id;
-	public string title;
 	public bool isUnlocked;
-	public float progress;
 }
 
 #pragma warning disable 67
@@ -33,11 +30,6 @@ public static class AGSClient
 				ServiceNotReadyEvent("GameCircle is not available on this platform");
 			}
 		});
-	}
-
-	public static bool IsServiceReady()
-	{
-		return false;
 	}
 
 	public static void SetPopUpLocation(GameCirclePopupLocation location)

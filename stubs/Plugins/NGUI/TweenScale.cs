@@ -24,16 +24,6 @@ public class TweenScale : MonoBehaviour
 		enabled = true;
 	}
 
-	public void PlayForward()
-	{
-		Play(true);
-	}
-
-	public void PlayReverse()
-	{
-		Play(false);
-	}
-
 	public void ResetToBeginning()
 	{
 		tweenFactor = forward ? 0f : 1f;

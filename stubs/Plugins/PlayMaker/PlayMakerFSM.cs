@@ -26,7 +26,6 @@ namespace HutongGames.PlayMaker
 
 public class PlayMakerFSM : MonoBehaviour
 {
-	public string FsmName = "FSM";
 	public List<FsmAction> actions = new List<FsmAction>();
 
 	// Event -> send message by name to target after delay (scaled time).

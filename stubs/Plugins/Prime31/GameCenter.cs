@@ -25,27 +25,17 @@ public class GameCenterScore
 	public string category;
 	public string formattedValue;
 	public long value;
-	public int rank;
 	public string playerId;
 	public string alias;
 
 	public override string ToString()
 	{
-		return string.Format("<Score> category: {0}, value: {1}, alias: {2}, playerId: {3}, rank: {4}", category, value, alias, playerId, rank);
+		return string.Format("<Score> category: {0}, value: {1}, alias: {2}, playerId: {3}", category, value, alias, playerId);
 	}
 }
 
 public class GameCenterAchievement
 {
-	public string identifier;
-	public bool isHidden;
-	public bool completed;
-	public float percentComplete;
-
-	public override string ToString()
-	{
-		return string.Format("<Achievement> identifier: {0}, completed: {1}, percentComplete: {2}", identifier, completed, percentComplete);
-	}
 }
 
 public class GameCenterLeaderboard
@@ -211,7 +201,7 @@ public static class GameCenterBinding
 			long v;
 			if (p != null && p.boards.TryGetValue(leaderboardId ?? "", out v))
 			{
-				scores.Add(new GameCenterScore { category = leaderboardId, value = v, formattedValue = v.ToString(), rank = 1, playerId = p.id, alias = p.alias });
+				scores.Add(new GameCenterScore { category = leaderboardId, value = v, formattedValue = v.ToString(), playerId = p.id, alias = p.alias });
 			}
 			GameCenterManager.OnScoresForPlayerIdLoaded(scores);
 		});

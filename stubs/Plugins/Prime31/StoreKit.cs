@@ -5,13 +5,6 @@ using System.Collections.Generic;
 public class StoreKitTransaction
 {
 	public string productIdentifier;
-	public string transactionIdentifier;
-	public int quantity = 1;
-
-	public override string ToString()
-	{
-		return string.Format("<StoreKitTransaction> productIdentifier: {0}, transactionIdentifier: {1}, quantity: {2}", productIdentifier, transactionIdentifier, quantity);
-	}
 }
 
 #pragma warning disable 67
@@ -26,9 +19,7 @@ public static class StoreKitManager
 
 public static class StoreKitBinding
 {
-	static readonly List<StoreKitTransaction> saved = new List<StoreKitTransaction>();
-
-	// A restore finishes on a later frame; what it restored is in getAllSavedTransactions.
+	// A restore finishes on a later frame and restores nothing: nothing was bought.
 	public static void restoreCompletedTransactions()
 	{
 		PluginLaterFrame.Run(StoreKitManager.OnRestoreTransactionsFinished);
@@ -36,18 +27,6 @@ public static class StoreKitBinding
 
 	public static List<StoreKitTransaction> getAllSavedTransactions()
 	{
-		return new List<StoreKitTransaction>(saved);
-	}
-
-	// For tests only: nothing in the game or the host adds a transaction.
-	public static void AddTestTransaction(string productIdentifier)
-	{
-		saved.Add(new StoreKitTransaction { productIdentifier = productIdentifier, transactionIdentifier = "test-" + (saved.Count + 1) });
-	}
-
-	// For tests only.
-	public static void ClearTestTransactions()
-	{
-		saved.Clear();
+		return new List<StoreKitTransaction>();
 	}
 }
