@@ -25,7 +25,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator routine;
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object waitingFor;
 		internal float resumeTime;
@@ -541,7 +540,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			Coroutine co = new Coroutine { owner = owner, routine = routine };
+			Coroutine co = new Coroutine { owner = owner };
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			Resume(co);
