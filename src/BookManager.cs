@@ -270,6 +270,7 @@ public class BookManager : MonoBehaviour
 
 	private void Snapshot()
 	{
+		startTime = Time.time;
 		renderCameraOne.enabled = true;
 		renderCameraTwo.enabled = true;
 		renderCameraThree.enabled = true;
