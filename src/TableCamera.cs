@@ -235,7 +235,7 @@ public class TableCamera : MonoBehaviour {
             }
         }
         else if (!candleLightOn && !flickerMode) {
-            candleLight.range -= Time.deltaTime * 1.5f;
+            candleLight.range = Mathf.Max(0f, candleLight.range - Time.deltaTime * 1.5f);
         }
 
         if (flickerMode) {

@@ -42,6 +42,8 @@ public class TableTests
 		Play play = new Play().Save(Seen, "Gold=500");
 		Assert.Contains("CrowsLanding_night", play.Run(Play.ToTable, "press Candle", travel));
 		Assert.Contains("[scene] CrowsLanding\n", play.Run(Play.ToTable, "press Candle", "press Candle", travel));
+		// After a long time off, a relit candle settles as fast as at the start and can be put out again.
+		Assert.Contains("CrowsLanding_night", play.Run(Play.ToTable, "press Candle", "wait 20", "press Candle", "wait 3", "press Candle", travel));
 	}
 
 	[Fact]
