@@ -602,6 +602,7 @@ public class TableCamera : MonoBehaviour {
     
     public void VungleScreenClose() {
         VungleContainer.SetActive ( false );
+        quitCollider.SetActive(false);
     	state = TableCameraState.FreeView;
         TableSounds.s.audio.PlayOneShot(TableSounds.s.equipmentBackButton);
     }
