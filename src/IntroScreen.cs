@@ -110,13 +110,14 @@ public class IntroScreen : MonoBehaviour
 	
 	private void Update()
 	{
-		// loadedLevelTime stays 0 until the final fade starts, so 0 means "not fading". Black then
-		// goes from opaque to clear over 1.5 s.
+		// loadedLevelTime stays 0 until the final fade starts, so 0 means "not fading". Black and
+		// thingsToFade then go from opaque to clear over 1.5 s.
 		if(loadedLevelTime != 0)
 		{
+			black.material.SetColor("_Color", Color.Lerp(Color.black, new Color(0, 0, 0, 0), (Time.time - loadedLevelTime) / 1.5f));
 			foreach(Renderer renderer in thingsToFade)
 			{
-				black.material.SetColor("_Color", Color.Lerp(Color.black, new Color(0, 0, 0, 0), (Time.time - loadedLevelTime) / 1.5f));
+				renderer.material.SetColor("_Color", Color.Lerp(Color.black, new Color(0, 0, 0, 0), (Time.time - loadedLevelTime) / 1.5f));
 
 			}
 		}
