@@ -56,9 +56,10 @@ public class MapLocation : MonoBehaviour
 		if(mapName3d)
 		{
 			// The name fades at 0.5 per second, so a full fade in or out takes 2 s.
+			float lastVisibility = this.textVisibility;
 			this.textVisibility += Time.deltaTime * ((!viewingMapInfo) ? -1 : 1) * 0.5f;
 			this.textVisibility = Mathf.Clamp(this.textVisibility, 0f, 1f);
-			if(textVisibility != 0 && textVisibility != 1)
+			if(textVisibility != lastVisibility)
 			{
 				mapName3d.SetColor(new Color(1, 1, 1, textVisibility));
 				mapName3dShadow.SetColor(new Color(0, 0, 0, textVisibility));
