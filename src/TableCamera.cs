@@ -541,12 +541,13 @@ public class TableCamera : MonoBehaviour {
     private float lastFlickerTime = 0f;
     private float flickerGap = 1f;
     private void CandleFlicker() {
-        // The directional light fades in at 0.5 per second and is capped at 0.2, which takes 0.4
-        // s. Once lit, ThunderAndLightning runs every frame.
+        // The directional light fades in at 0.5 per second and is capped at 0.5, the floor
+        // ThunderAndLightning keeps it at, which takes 1 s. Once lit, ThunderAndLightning runs
+        // every frame.
         if (!directionalLightLit) {
         	directionalLight.intensity += Time.deltaTime * 0.5f;
-        	if (directionalLight.intensity >=0.2f) {
-        		directionalLight.intensity = 0.2f;
+        	if (directionalLight.intensity >=0.5f) {
+        		directionalLight.intensity = 0.5f;
         		directionalLightLit = true;
         	}
         }
