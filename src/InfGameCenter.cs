@@ -416,7 +416,7 @@ public class InfGameCenter : MonoBehaviour
 	public void AMurdererOfCrows(float percentage)
 	{
 		if (Global.en_publisher == PublisherType.Google) {
-			Social.ReportProgress("GPG_ACHIEVEMENT_MURDERER_OF_CROWS", 100.0f, (bool success) => {});
+			Social.ReportProgress("GPG_ACHIEVEMENT_MURDERER_OF_CROWS", percentage, (bool success) => {});
 		}else{
 			if(UnlockAchivement(A10, percentage))
 			{
@@ -519,7 +519,7 @@ public class InfGameCenter : MonoBehaviour
 	public void AFromHereToThere(float percentage)
 	{
 		if (Global.en_publisher == PublisherType.Google) {
-			Social.ReportProgress("GPG_ACHIEVEMENT_FROM_HERE_TO_THERE", 100.0f, (bool success) => {});
+			Social.ReportProgress("GPG_ACHIEVEMENT_FROM_HERE_TO_THERE", percentage, (bool success) => {});
 		}else{
 			if(UnlockAchivement(A19, percentage))
 			{

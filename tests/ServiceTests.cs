@@ -36,6 +36,14 @@ public class ServiceTests
 	}
 
 	[Fact]
+	public void ACrowAndADeathReportTheirShareOfTheirAchievements()
+	{
+		string output = new Play().Save(Seen).Run(Play.ToTable, Play.ToCrowsLanding, "press TutorialOk", "press Crow", "wait 30");
+		Assert.Contains("ReportProgress GPG_ACHIEVEMENT_MURDERER_OF_CROWS 20", output);
+		Assert.Contains("ReportProgress GPG_ACHIEVEMENT_FROM_HERE_TO_THERE 3\n", output);
+	}
+
+	[Fact]
 	public void TenKillsAreATasteOfBlood()
 	{
 		Play play = new Play().Save(Seen);
