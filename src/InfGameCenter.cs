@@ -288,7 +288,7 @@ public class InfGameCenter : MonoBehaviour
 			//10 enemies killed
 			if (enemiesKilled == 10)
 			{
-				if(UnlockAchivement("IWRA1", 100f))
+				if(UnlockAchivement("A1", 100f))
 				{
 					if (Application.isEditor)
 					{
@@ -570,19 +570,20 @@ public class InfGameCenter : MonoBehaviour
 				}
 			}
 			
-			// A missing id is added as unlocked, so later calls for it return false early.
+			// A missing id is added, as unlocked once percentage reaches 100, so later calls for it
+			// then return false early.
 			if (contained == false)
 			{
 				//add if it's missing
 				AGSAchievement achiev = new AGSAchievement();
 				achiev.id = chievoId;
-				achiev.isUnlocked = true;
+				achiev.isUnlocked = percentage >= 100f;
 				AGSachievements.Add(achiev);
 			}
 			
 			if (b_serviceReady == true)
 			{
-				AGSAchievementsClient.UpdateAchievementProgress(chievoId,100f);
+				AGSAchievementsClient.UpdateAchievementProgress(chievoId,percentage);
 			}
 			return true;
 		}
