@@ -22,7 +22,7 @@ public class PlayersManager : MonoBehaviour {
     void Awake()
     {
         // Only the first instance to wake is kept in the static field. Later instances are not
-        // stored there but still subscribe to every event in Start.
+        // stored there but still subscribe to every event in OnEnable.
         if (playersManager == null)
         {
             playersManager = this;
@@ -32,7 +32,7 @@ public class PlayersManager : MonoBehaviour {
         friendInfo.Clear();
     }
 
-    void Start()
+    void OnEnable()
     {
        
         // Listen to all events for illustration purposes
@@ -62,7 +62,7 @@ public class PlayersManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Every handler added in Start is removed here, keeping the two lists paired one to one.
+    /// Every handler added in OnEnable is removed here, keeping the two lists paired one to one.
     /// </summary>
     void OnDisable()
     {

@@ -1345,7 +1345,7 @@ public class SaveState : MonoBehaviour {
     /// </summary>
     static public bool SeenItem(EquipmentIndexItem item)
     {
-        if (!item.seenItem && QuestManager.CurrentPlayerLevel >= item.requiredLevel && !item.owned)
+        if (!item.seenItem && !inventoryNewChecked.ContainsKey(item.uniqueName) && QuestManager.CurrentPlayerLevel >= item.requiredLevel && !item.owned && item.ItemOwned == 0)
         {
             item.seenItem = true;
             inventoryNewChecked[item.uniqueName] = true;
