@@ -84,7 +84,7 @@ public class ScoreScreen : MonoBehaviour {
 		if(audio && audioFadeTime != 0) {
 			// The music fades from full volume toward zero over about a second after a button
 			// press; it is not clamped.
-			audio.volume = ((1f - (Time.realtimeSinceStartup - audioFadeTime)) / 1.9f) * musicVolume;
+			audio.volume = (1f - (Time.realtimeSinceStartup - audioFadeTime)) * musicVolume;
 		}
 	}
 	
