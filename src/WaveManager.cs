@@ -508,9 +508,8 @@ public class WaveManager : MonoBehaviour
 		if (gameObject == null)
 		{
 			tomb = UnityEngine.Object.Instantiate(Resources.Load("ItemPrefabs/NewTomb1", typeof(GameObject))) as GameObject;
-			// A new tomb sits at the best distance ahead of where the hero stands now; an existing
-			// one is moved relative to the run's start position.
-			tomb.transform.position = new Vector3(Hero.hero.transform.position.x + (float)num, 0.3f, 2f);
+			// The tomb sits at the best distance from the run's start position.
+			tomb.transform.position = new Vector3(startPos + (float)num, 0.3f, 2f);
 			tomb.GetComponentInChildren<SpriteText>().Text = "A WARRIOR";
 			playerTombs.Add(tomb);
 		}
