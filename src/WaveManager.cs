@@ -595,11 +595,10 @@ public class WaveManager : MonoBehaviour
 				// placed friends are removed from the dictionary so they are not built again.
 				if ((float)(StatisticsManager.waveManager.getHeroDistanceTravelled() + 15) >= (float)friends[key])
 				{
-					// A negative distance stops the whole pass, skipping the friends after it and
-					// the cleanup below.
+					// A negative distance is skipped.
 					if (friends[key] < 0)
 					{
-						return;
+						continue;
 					}
 					list.Add(key);
 					BuiltTombForPlayer(playerTombs, key, friends[key]);
