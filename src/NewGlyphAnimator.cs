@@ -134,9 +134,9 @@ public class NewGlyphAnimator : MonoBehaviour {
 			}
 		}
 		
-		// A swipe arriving with no glyph left to resolve stays in currentSwipeType until a glyph
-		// is available.
-		if(waveManager.currentSwipeType == (int)InputManager.SwipeType.None || lastGlyphSwiped == glyphGroups.Count - 1) {
+		// A swipe arriving with no glyph left to resolve, or none in play yet, stays in
+		// currentSwipeType until a glyph is available.
+		if(waveManager.currentSwipeType == (int)InputManager.SwipeType.None || lastGlyphSwiped == glyphGroups.Count - 1 || CurrentGlyph == null) {
 			return;
 		}
 		
@@ -177,15 +177,17 @@ public class NewGlyphAnimator : MonoBehaviour {
 		glyphGroups.Clear();
 		multiGlyphState = -1;
 		activeGlyphs = 0;
+		lastGlyphSwiped = -1;
 	}
 	
 	/// <summary>
-	/// Called once for each glyph to release, in order; extra calls only raise the counter.
+	/// Called once for each glyph to release, in order; extra calls do nothing.
 	/// </summary>
 	public void ActivateGlyph()
 	{
 		activeGlyphs++;
 		if(activeGlyphs > glyphGroups.Count) {
+			activeGlyphs = glyphGroups.Count;
 			return;
 		}
 		
@@ -248,7 +250,7 @@ public class NewGlyphAnimator : MonoBehaviour {
 				glyphDirec = directionQueue.Dequeue();
 			}
 			
-			glyphGroups.Add(new GlyphGroup(GetNewRenderer(glyphDirec, 0), GetNewRenderer(glyphDirec, 1), GetNewRenderer(glyphDirec, 2), glyphDirec));
+			glyphGroups.Add(new GlyphGroup(GetNewRenderer(glyphDirec, 0), GetNewRenderer(glyphDirec, 1), null, glyphDirec));
 			
             glyphGroups[glyphGroups.Count - 1].fail.transform.parent = transform;
             glyphGroups[glyphGroups.Count - 1].normal.transform.parent = transform;
@@ -281,8 +283,7 @@ public class NewGlyphAnimator : MonoBehaviour {
 		public bool displayGlyph;
 	
 		/// <summary>
-		/// The third renderer is instantiated but never stored, so that object is not destroyed by
-		/// DestroyMeshes.
+		/// The third renderer is not used.
 		/// </summary>
 		public GlyphGroup(Renderer f, Renderer n, Renderer g, int dir)
 		{
@@ -347,7 +348,7 @@ public class NewGlyphAnimator : MonoBehaviour {
 			if(success) {
 				normal.material.color = new Color(1, 1, 1, 1f - (Time.realtimeSinceStartup - hitTime));
 			}
-			if(fail.material.color.a == 0) {
+			if(fail.material.color.a <= 0) {
 				fail.enabled = false;
 			}
 			

@@ -59,6 +59,14 @@ public class RunTests
 	}
 
 	[Fact]
+	public void SwipeAsTheHailGlyphRunsOutKillsTheHeroWithoutAnError()
+	{
+		// The hail glyph leaves the lane on the frame the key comes: the hero dies, the swipe finds no glyph.
+		string output = new Play().Save(Seen).Run(Play.ToTable, Play.ToCrowsLanding, "press TutorialOk", "wait 7", "key UpArrow", "wait 3");
+		Assert.Contains("[scene] Deathscreen", output);
+	}
+
+	[Fact]
 	public void PauseListsTheQuestsResumesAndQuitsToTheTable()
 	{
 		string output = new Play().Save(Seen).Run(Play.ToTable, Play.ToCrowsLanding, "press TutorialOk", "wait 1", "key Escape", "show",
