@@ -34,8 +34,8 @@ public class MultiGlyphAnimator : MonoBehaviour {
 	public class GlyphGroup{
 
 		/// <summary>
-		/// 0 moves down, 1 up, 2 right, 3 left on Translate. CreateDirectionPlane's art order
-		/// differs from this.
+		/// The swipe asked for: 0 up, 1 down, 2 left, 3 right, as CreateDirectionPlane's art.
+		/// Translate moves every glyph along x whatever its direction.
 		/// </summary>
 		public int glyphDirection;
 		public Renderer fail;
@@ -53,18 +53,7 @@ public class MultiGlyphAnimator : MonoBehaviour {
 		
 		public void Translate(float distance){
 			Vector3 translateBy = Vector3.zero;
-			if (glyphDirection==0){
-				translateBy.y = -distance;
-			}
-			if (glyphDirection == 1){
-				translateBy.y = distance;
-			}
-			if (glyphDirection == 2){
-				translateBy.x = distance;
-			}
-			if (glyphDirection == 3){
-				translateBy.x = -distance;
-			}
+			translateBy.x = distance;
 			
 			fail.transform.Translate(translateBy);
 			normal.transform.Translate(translateBy);
@@ -126,11 +115,12 @@ public class MultiGlyphAnimator : MonoBehaviour {
 	
 	/// <summary>
 	/// Releases the next queued glyph from the left edge of this object. Calls beyond the glyph
-	/// count only raise the counter.
+	/// count do nothing.
 	/// </summary>
 	public void ActivateGlyph(){
 		activeGlyphs++;
 		if (activeGlyphs > glyphGroups.Count){
+			activeGlyphs = glyphGroups.Count;
 			return;
 		}
 		glyphGroups[activeGlyphs-1].inPlay = true;
@@ -304,7 +294,7 @@ public class MultiGlyphAnimator : MonoBehaviour {
 		
 		// A swipe type of 4 means no swipe is waiting; reading one sets it back to 4 so each swipe
 		// is scored once.
-		if (waveManager.currentSwipeType != 4 && lastGlyphSwiped != glyphGroups.Count-1){
+		if (waveManager.currentSwipeType != 4 && lastGlyphSwiped != glyphGroups.Count-1 && CurrentGlyph != null){
 			if (waveManager.currentSwipeType == CurrentGlyph.glyphDirection){
 				waveManager.currentSwipeType = 4;
 				CurrentGlyph.SetDisplayMode(2);
