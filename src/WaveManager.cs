@@ -402,29 +402,22 @@ public class WaveManager : MonoBehaviour
 		// normalising is skipped.
 		if (introDropData.cameraPointsCurve.keys.Length > 1)
 		{
-			Keyframe[] keys = new Keyframe[introDropData.cameraPointsCurve.keys.Length];
-			keys = introDropData.cameraPointsCurve.keys;
+			Keyframe[] keys = introDropData.cameraPointsCurve.keys;
 			// Time of the last key, used to scale every key time into 0..1 so the landing code can
 			// compare them with the normalised drop progress.
-			float num = keys[keys.Length - 1].time;
+			float lastKeyTime = keys[keys.Length - 1].time;
 			for (int i = 0; i < keys.Length; i++)
 			{
-				Keyframe[] array = keys;
-				int num2 = i;
-				array[num2].time = array[num2].time / num;
-				Keyframe[] array2 = keys;
-				int num3 = i;
+				keys[i].time = keys[i].time / lastKeyTime;
 				// Values are scaled by 100 and rounded so each key holds an integer camera point
 				// index for CameraLerp; a curve value of 0.03 becomes point 3.
-				array2[num3].value = array2[num3].value * 100f;
-				Keyframe[] array3 = keys;
-				int num4 = i;
-				array3[num4].value = Mathf.RoundToInt(array3[num4].value);
+				keys[i].value = keys[i].value * 100f;
+				keys[i].value = Mathf.RoundToInt(keys[i].value);
 			}
 			introDropData.cameraPointsCurve.keys = keys;
 		}
 		dragon = GameObject.Find("Beasts").GetComponent<Dragon>();
-		if ((bool)dragon)
+		if (dragon)
 		{
 			dragon.SetManager(this);
 		}
@@ -450,7 +443,7 @@ public class WaveManager : MonoBehaviour
 
 	private void PlayerOwnTomb()
 	{
-		GameObject gameObject = null;
+		GameObject ownTomb = null;
 		if (playerTombs.Count > 0)
 		{
 			foreach (GameObject playerTomb in playerTombs)
@@ -459,40 +452,40 @@ public class WaveManager : MonoBehaviour
 				// when it is made.
 				if (playerTomb.GetComponentInChildren<SpriteText>().Text.Equals("A WARRIOR"))
 				{
-					gameObject = playerTomb;
+					ownTomb = playerTomb;
 					break;
 				}
 			}
 		}
-		int num = 0;
+		int longestDistance = 0;
 		switch (level)
 		{
 		case Level.CrowsLanding:
-			num = SaveState.CrowsLandingLongestDistance;
+			longestDistance = SaveState.CrowsLandingLongestDistance;
 			break;
 		case Level.BurningSands:
-			num = SaveState.BurningSandsLongestDistance;
+			longestDistance = SaveState.BurningSandsLongestDistance;
 			break;
 		case Level.DragonHold:
-			num = SaveState.DragonHoldLongestDistance;
+			longestDistance = SaveState.DragonHoldLongestDistance;
 			break;
 		case Level.FrostWind:
-			num = SaveState.FrostWindLongestDistance;
+			longestDistance = SaveState.FrostWindLongestDistance;
 			break;
 		case Level.HavenWood:
-			num = SaveState.HavenWoodLongestDistance;
+			longestDistance = SaveState.HavenWoodLongestDistance;
 			break;
 		case Level.HellBog:
-			num = SaveState.HellBogLongestDistance;
+			longestDistance = SaveState.HellBogLongestDistance;
 			break;
 		case Level.KingTomb:
-			num = SaveState.KingTombLongestDistance;
+			longestDistance = SaveState.KingTombLongestDistance;
 			break;
 		case Level.KrakenReach:
-			num = SaveState.KrakenReachLongestDistance;
+			longestDistance = SaveState.KrakenReachLongestDistance;
 			break;
 		case Level.TitanSpine:
-			num = SaveState.TitanSpineLongestDistance;
+			longestDistance = SaveState.TitanSpineLongestDistance;
 			break;
 		}
 		// -999 marks the start position as not yet recorded; it is taken once, at the first call.
@@ -501,21 +494,21 @@ public class WaveManager : MonoBehaviour
 			startPos = Hero.hero.transform.position.x;
 		}
 		// No saved best distance on this level means no tomb of the player's own.
-		if (num == 0)
+		if (longestDistance == 0)
 		{
 			return;
 		}
-		if (gameObject == null)
+		if (ownTomb == null)
 		{
 			tomb = UnityEngine.Object.Instantiate(Resources.Load("ItemPrefabs/NewTomb1", typeof(GameObject))) as GameObject;
 			// The tomb sits at the best distance from the run's start position.
-			tomb.transform.position = new Vector3(startPos + (float)num, 0.3f, 2f);
+			tomb.transform.position = new Vector3(startPos + longestDistance, 0.3f, 2f);
 			tomb.GetComponentInChildren<SpriteText>().Text = "A WARRIOR";
 			playerTombs.Add(tomb);
 		}
 		else
 		{
-			gameObject.transform.position = new Vector3(startPos + (float)num, 0.3f, 2f);
+			ownTomb.transform.position = new Vector3(startPos + longestDistance, 0.3f, 2f);
 		}
 	}
 
@@ -588,30 +581,30 @@ public class WaveManager : MonoBehaviour
 		}
 		if (friends != null && friends.Count != 0)
 		{
-			List<string> list = new List<string>();
+			List<string> placedFriends = new List<string>();
 			foreach (string key in friends.Keys)
 			{
 				// Tombs are placed once a friend's best comes within 15 m of the current distance;
 				// placed friends are removed from the dictionary so they are not built again.
-				if ((float)(StatisticsManager.waveManager.getHeroDistanceTravelled() + 15) >= (float)friends[key])
+				if (StatisticsManager.waveManager.getHeroDistanceTravelled() + 15 >= friends[key])
 				{
 					// A negative distance is skipped.
 					if (friends[key] < 0)
 					{
 						continue;
 					}
-					list.Add(key);
+					placedFriends.Add(key);
 					BuiltTombForPlayer(playerTombs, key, friends[key]);
 				}
 			}
-			foreach (string item in list)
+			foreach (string placedFriend in placedFriends)
 			{
-				friends.Remove(item);
+				friends.Remove(placedFriend);
 			}
 		}
 		if (playerTombs != null && playerTombs.Count != 0)
 		{
-			List<GameObject> list2 = new List<GameObject>();
+			List<GameObject> passedTombs = new List<GameObject>();
 			for (int i = 0; i < playerTombs.Count; i++)
 			{
 				if (!(playerTombs[i] != null))
@@ -621,35 +614,35 @@ public class WaveManager : MonoBehaviour
 				// Tombs 15 m or more behind the hero are destroyed and dropped from the list.
 				if (playerTombs[i].transform.position.x + 15f <= Hero.hero.transform.position.x)
 				{
-					list2.Add(playerTombs[i]);
+					passedTombs.Add(playerTombs[i]);
 					UnityEngine.Object.DestroyObject(playerTombs[i]);
 				}
 			}
-			foreach (GameObject item2 in list2)
+			foreach (GameObject passedTomb in passedTombs)
 			{
-				playerTombs.Remove(item2);
+				playerTombs.Remove(passedTomb);
 			}
 		}
 	}
 
 	private void BuiltTombForPlayer(List<GameObject> players, string playerName, int meter)
 	{
-		GameObject gameObject = PlayerTombAtSameArea(players, meter);
-		if (gameObject != null)
+		GameObject sharedTomb = PlayerTombAtSameArea(players, meter);
+		if (sharedTomb != null)
 		{
-			string text = gameObject.transform.Find("TombText/PlayerName").transform.GetComponent<SpriteText>().Text;
-			string[] array = text.Split('\n');
+			string text = sharedTomb.transform.Find("TombText/PlayerName").transform.GetComponent<SpriteText>().Text;
+			string[] names = text.Split('\n');
 			// A shared tomb holds at most three names, one per line.
-			if (array.Length < 3)
+			if (names.Length < 3)
 			{
 				text = text + "\n" + playerName;
-				gameObject.transform.Find("TombText/PlayerName").transform.GetComponent<SpriteText>().Text = text;
+				sharedTomb.transform.Find("TombText/PlayerName").transform.GetComponent<SpriteText>().Text = text;
 			}
 		}
 		else if (meter < 15)
 		{
 			tomb = UnityEngine.Object.Instantiate(Resources.Load("ItemPrefabs/NewTomb1", typeof(GameObject))) as GameObject;
-			tomb.transform.position = new Vector3(Hero.hero.transform.position.x + (float)meter, 0.3f, 2f);
+			tomb.transform.position = new Vector3(Hero.hero.transform.position.x + meter, 0.3f, 2f);
 			tomb.GetComponentInChildren<SpriteText>().Text = playerName;
 			playerTombs.Add(tomb);
 		}
@@ -662,18 +655,18 @@ public class WaveManager : MonoBehaviour
 		}
 	}
 
-	private GameObject PlayerTombAtSameArea(List<GameObject> players, int m)
+	private GameObject PlayerTombAtSameArea(List<GameObject> players, int meter)
 	{
 		if (players != null && players.Count != 0)
 		{
 			for (int i = 0; i < players.Count; i++)
 			{
-				GameObject gameObject = players[i];
-				// Tombs within 3 m of 18+m count as the same spot, so close friends share one
+				GameObject playerTomb = players[i];
+				// Tombs within 3 m of 18+meter count as the same spot, so close friends share one
 				// stone.
-				if (gameObject != null && gameObject.transform.position.x - 3f < (float)(18 + m) && (float)(18 + m) < gameObject.transform.position.x + 3f)
+				if (playerTomb != null && playerTomb.transform.position.x - 3f < 18 + meter && 18 + meter < playerTomb.transform.position.x + 3f)
 				{
-					return gameObject;
+					return playerTomb;
 				}
 			}
 		}
@@ -701,7 +694,7 @@ public class WaveManager : MonoBehaviour
 		}
 		if (PauseMenu.paused || !Hero.hero || Time.timeScale == 0f)
 		{
-			if ((bool)Hero.hero && Hero.hero.footsteps.isPlaying)
+			if (Hero.hero && Hero.hero.footsteps.isPlaying)
 			{
 				Hero.hero.footsteps.Stop();
 			}
@@ -760,7 +753,7 @@ public class WaveManager : MonoBehaviour
 			enemyManager.Tick();
 			heroController.Tick();
 		}
-		if ((bool)rageEffect)
+		if (rageEffect)
 		{
 			if (StatisticsManager.rageActive)
 			{
@@ -804,31 +797,30 @@ public class WaveManager : MonoBehaviour
 				// ends; it drives both the slow-motion curve and the camera path.
 				float amount = (Time.time - landingStartTime) / introDropData.dropAnimLength;
 				Time.timeScale = Mathf.Clamp(introDropData.slomoCurve.Evaluate(amount), 0f, 100f);
-				int num = 0;
-				int num2 = introDropData.cameraPointsCurve.keys.Length - 1;
-				// Finds the last key whose time is already passed; num2 is the next key, or the
+				int passedKey = 0;
+				int nextKey = introDropData.cameraPointsCurve.keys.Length - 1;
+				// Finds the last key whose time is already passed; nextKey is the next key, or the
 				// same key once the last one is reached.
 				for (int i = 0; i < introDropData.cameraPointsCurve.keys.Length; i++)
 				{
-					float num3 = introDropData.cameraPointsCurve.keys[i].time;
-					if (amount > num3)
+					if (amount > introDropData.cameraPointsCurve.keys[i].time)
 					{
-						num = i;
+						passedKey = i;
 					}
 				}
-				if (num == introDropData.cameraPointsCurve.keys.Length - 1)
+				if (passedKey == introDropData.cameraPointsCurve.keys.Length - 1)
 				{
-					num2 = num;
+					nextKey = passedKey;
 				}
 				else
 				{
-					num2 = num + 1;
+					nextKey = passedKey + 1;
 				}
-				amount -= introDropData.cameraPointsCurve.keys[num].time;
-				// Rescales progress to 0..1 within the current key span. When num2 equals num the
+				amount -= introDropData.cameraPointsCurve.keys[passedKey].time;
+				// Rescales progress to 0..1 within the current key span. When nextKey equals passedKey the
 				// span is zero and the division yields infinity or NaN.
-				amount /= introDropData.cameraPointsCurve.keys[num2].time - introDropData.cameraPointsCurve[num].time;
-				mainSceneCamera.CameraLerp(Mathf.RoundToInt(introDropData.cameraPointsCurve.keys[num].value), Mathf.RoundToInt(introDropData.cameraPointsCurve.keys[num2].value), amount);
+				amount /= introDropData.cameraPointsCurve.keys[nextKey].time - introDropData.cameraPointsCurve[passedKey].time;
+				mainSceneCamera.CameraLerp(Mathf.RoundToInt(introDropData.cameraPointsCurve.keys[passedKey].value), Mathf.RoundToInt(introDropData.cameraPointsCurve.keys[nextKey].value), amount);
 			}
 			if (landing && Time.time - landingStartTime > squibStartTime && !squibStarted)
 			{
@@ -945,7 +937,7 @@ public class WaveManager : MonoBehaviour
 				// 0.8*(i-1) s, so line 2 at 0.8 s, line 3 at 1.6 s.
 				for (int i = linesToDisplay; i < statScreenTotalLines; i++)
 				{
-					Invoke("AddLineToDisplay", 0.8f + (float)(i - 2) * 0.8f);
+					Invoke("AddLineToDisplay", 0.8f + (i - 2) * 0.8f);
 				}
 				StatisticsManager.statisticsManager.waveStatsLeft.Text = StatisticsManager.statisticsManager.waveStats.GetLines(true, 2);
 				StatisticsManager.statisticsManager.waveStatsRight.Text = StatisticsManager.statisticsManager.waveStats.GetLines(false, 2);
@@ -996,38 +988,37 @@ public class WaveManager : MonoBehaviour
 						gapBetweenEnemies = UnityEngine.Random.Range(CurrentWave.minGapBetweenEnemies, CurrentWave.maxGapBetweenEnemies);
 						brosSpawned++;
 						lastBroSpawnTime = Time.time;
-						int num = UnityEngine.Random.Range(0, moves.Length);
+						int move = UnityEngine.Random.Range(0, moves.Length);
 						// Reroll until the move differs from the last one, unless only one move
 						// exists, which would otherwise loop forever.
-						for (; num == lastMove && moves.Length > 1; num = UnityEngine.Random.Range(0, moves.Length))
+						for (; move == lastMove && moves.Length > 1; move = UnityEngine.Random.Range(0, moves.Length))
 						{
 						}
-						lastMove = num;
-						int randomGlyph = GetRandomGlyph();
-						moveQueue.Enqueue(moves[num].Copy(randomGlyph));
-						enemyManager.SpawnEnemy(moves[num].enemyMoveId, DistanceFromPlayerToSpawn(0.25f));
+						lastMove = move;
+						moveQueue.Enqueue(moves[move].Copy(GetRandomGlyph()));
+						enemyManager.SpawnEnemy(moves[move].enemyMoveId, DistanceFromPlayerToSpawn(0.25f));
 						EnableMultiGlyph(1);
 						NewGlyphAnimator.glyphAnimator.ActivateGlyph();
 					}
 					else
 					{
 						lastBroSpawnTime = Time.time;
-						int num2 = UnityEngine.Random.Range(0, comboMoves.Length);
+						int comboMove = UnityEngine.Random.Range(0, comboMoves.Length);
 						// lastMove is shared between normal and combo picks, so the repeat check
 						// compares indices from different arrays.
-						for (; num2 == lastMove && comboMoves.Length > 1; num2 = UnityEngine.Random.Range(0, comboMoves.Length))
+						for (; comboMove == lastMove && comboMoves.Length > 1; comboMove = UnityEngine.Random.Range(0, comboMoves.Length))
 						{
 						}
-						lastMove = num2;
+						lastMove = comboMove;
 						if (comboPreviewMode != -1)
 						{
-							num2 = comboPreviewMode;
+							comboMove = comboPreviewMode;
 						}
 						// CurrentComboMove must be set and the combo queued before
 						// NextEnemyMultiMove is read, since that property peeks the combo queue.
-						CurrentComboMove = num2;
+						CurrentComboMove = comboMove;
 						enemyManager.ClearAllBackgroundEnemies();
-						comboMoveQueue.Enqueue(comboMoves[num2].Copy(GetRandomGlyph()));
+						comboMoveQueue.Enqueue(comboMoves[comboMove].Copy(GetRandomGlyph()));
 						enemyManager.comboAttackStarted = false;
 						for (int j = 0; j < NextEnemyMultiMove.moves.Length; j++)
 						{
@@ -1111,8 +1102,8 @@ public class WaveManager : MonoBehaviour
 			{
 				// Even and odd quarter-second steps alternate the colour, making the continue
 				// prompt blink at 2 Hz.
-				bool flag = Mathf.FloorToInt((7f - (Time.time - waveEndingTime)) * 4f) % 2 == 0;
-				string text = StatisticsManager.statisticsManager.waveStats.rightString + "\n\n" + ((!flag) ? Color.clear : Color.red) + SaveState.txt["StatToContinue"] + Color.red;
+				bool promptShown = Mathf.FloorToInt((7f - (Time.time - waveEndingTime)) * 4f) % 2 == 0;
+				string text = StatisticsManager.statisticsManager.waveStats.rightString + "\n\n" + ((!promptShown) ? Color.clear : Color.red) + SaveState.txt["StatToContinue"] + Color.red;
 				if (StatisticsManager.statisticsManager.waveStatsRight.Text != text)
 				{
 					StatisticsManager.statisticsManager.waveStatsRight.Text = text;
@@ -1213,9 +1204,9 @@ public class WaveManager : MonoBehaviour
 			lastGlyphResultsChangeTime = Time.realtimeSinceStartup;
 			TakeDamage();
 			NewGlyphAnimator.glyphAnimator.DeActivateHint();
-			GameObject gameObject = UnityEngine.Object.Instantiate(bloodSmear, Vector3.zero, Quaternion.identity) as GameObject;
-			gameObject.transform.position = new Vector3(UnityEngine.Random.Range(192f, 280f) * (float)((UnityEngine.Random.Range(0, 2) != 1) ? (-1) : 1), UnityEngine.Random.Range(160f, 224f) * (float)((UnityEngine.Random.Range(0, 2) != 1) ? (-1) : 1), -995f);
-			gameObject.transform.Rotate(0f, 0f, UnityEngine.Random.Range(-30f, 30f), Space.World);
+			GameObject smear = UnityEngine.Object.Instantiate(bloodSmear, Vector3.zero, Quaternion.identity) as GameObject;
+			smear.transform.position = new Vector3(UnityEngine.Random.Range(192f, 280f) * ((UnityEngine.Random.Range(0, 2) != 1) ? (-1) : 1), UnityEngine.Random.Range(160f, 224f) * ((UnityEngine.Random.Range(0, 2) != 1) ? (-1) : 1), -995f);
+			smear.transform.Rotate(0f, 0f, UnityEngine.Random.Range(-30f, 30f), Space.World);
 		}
 	}
 
@@ -1228,9 +1219,9 @@ public class WaveManager : MonoBehaviour
 			lastGlyphResultsChangeTime = Time.realtimeSinceStartup;
 			TakeDamage();
 			NewGlyphAnimator.glyphAnimator.DeActivateHint();
-			GameObject gameObject = UnityEngine.Object.Instantiate(bloodSmear, Vector3.zero, Quaternion.identity) as GameObject;
-			gameObject.transform.position = new Vector3(UnityEngine.Random.Range(192f, 280f) * (float)((UnityEngine.Random.Range(0, 2) != 1) ? (-1) : 1), UnityEngine.Random.Range(160f, 224f) * (float)((UnityEngine.Random.Range(0, 2) != 1) ? (-1) : 1), -995f);
-			gameObject.transform.Rotate(0f, 0f, UnityEngine.Random.Range(-30f, 30f), Space.World);
+			GameObject smear = UnityEngine.Object.Instantiate(bloodSmear, Vector3.zero, Quaternion.identity) as GameObject;
+			smear.transform.position = new Vector3(UnityEngine.Random.Range(192f, 280f) * ((UnityEngine.Random.Range(0, 2) != 1) ? (-1) : 1), UnityEngine.Random.Range(160f, 224f) * ((UnityEngine.Random.Range(0, 2) != 1) ? (-1) : 1), -995f);
+			smear.transform.Rotate(0f, 0f, UnityEngine.Random.Range(-30f, 30f), Space.World);
 		}
 	}
 
@@ -1329,22 +1320,14 @@ public class WaveManager : MonoBehaviour
 		{
 			if (waveState == WaveState.ArrowHail)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(shieldArrowPrefab, Hero.hero.shieldArrowTargets[0].position, Quaternion.identity) as GameObject;
-				gameObject.GetComponent<ArrowInShield>().Init(Hero.hero.shieldArrowTargets[0], 1f);
-				GameObject gameObject2 = UnityEngine.Object.Instantiate(shieldArrowPrefab, Hero.hero.shieldArrowTargets[1].position, Quaternion.identity) as GameObject;
-				gameObject2.GetComponent<ArrowInShield>().Init(Hero.hero.shieldArrowTargets[1], 1.2f);
-				GameObject gameObject3 = UnityEngine.Object.Instantiate(shieldArrowPrefab, Hero.hero.shieldArrowTargets[2].position, Quaternion.identity) as GameObject;
-				gameObject3.GetComponent<ArrowInShield>().Init(Hero.hero.shieldArrowTargets[2], 1.6f);
-				GameObject gameObject4 = UnityEngine.Object.Instantiate(bodyArrowPrefab, Hero.hero.bodyArrowTargets[0].position, Quaternion.identity) as GameObject;
-				gameObject4.GetComponent<ArrowInBody>().Init(Hero.hero.bodyArrowTargets[0], 1f);
-				GameObject gameObject5 = UnityEngine.Object.Instantiate(bodyArrowPrefab, Hero.hero.bodyArrowTargets[1].position, Quaternion.identity) as GameObject;
-				gameObject5.GetComponent<ArrowInBody>().Init(Hero.hero.bodyArrowTargets[1], 1.3f);
-				GameObject gameObject6 = UnityEngine.Object.Instantiate(bodyArrowPrefab, Hero.hero.bodyArrowTargets[2].position, Quaternion.identity) as GameObject;
-				gameObject6.GetComponent<ArrowInBody>().Init(Hero.hero.bodyArrowTargets[2], 1.6f);
-				GameObject gameObject7 = UnityEngine.Object.Instantiate(bodyArrowPrefab, Hero.hero.bodyArrowTargets[3].position, Quaternion.identity) as GameObject;
-				gameObject7.GetComponent<ArrowInBody>().Init(Hero.hero.bodyArrowTargets[3], 1.1f);
-				GameObject gameObject8 = UnityEngine.Object.Instantiate(bodyArrowPrefab, Hero.hero.bodyArrowTargets[4].position, Quaternion.identity) as GameObject;
-				gameObject8.GetComponent<ArrowInBody>().Init(Hero.hero.bodyArrowTargets[4], 1.4f);
+				(UnityEngine.Object.Instantiate(shieldArrowPrefab, Hero.hero.shieldArrowTargets[0].position, Quaternion.identity) as GameObject).GetComponent<ArrowInShield>().Init(Hero.hero.shieldArrowTargets[0], 1f);
+				(UnityEngine.Object.Instantiate(shieldArrowPrefab, Hero.hero.shieldArrowTargets[1].position, Quaternion.identity) as GameObject).GetComponent<ArrowInShield>().Init(Hero.hero.shieldArrowTargets[1], 1.2f);
+				(UnityEngine.Object.Instantiate(shieldArrowPrefab, Hero.hero.shieldArrowTargets[2].position, Quaternion.identity) as GameObject).GetComponent<ArrowInShield>().Init(Hero.hero.shieldArrowTargets[2], 1.6f);
+				(UnityEngine.Object.Instantiate(bodyArrowPrefab, Hero.hero.bodyArrowTargets[0].position, Quaternion.identity) as GameObject).GetComponent<ArrowInBody>().Init(Hero.hero.bodyArrowTargets[0], 1f);
+				(UnityEngine.Object.Instantiate(bodyArrowPrefab, Hero.hero.bodyArrowTargets[1].position, Quaternion.identity) as GameObject).GetComponent<ArrowInBody>().Init(Hero.hero.bodyArrowTargets[1], 1.3f);
+				(UnityEngine.Object.Instantiate(bodyArrowPrefab, Hero.hero.bodyArrowTargets[2].position, Quaternion.identity) as GameObject).GetComponent<ArrowInBody>().Init(Hero.hero.bodyArrowTargets[2], 1.6f);
+				(UnityEngine.Object.Instantiate(bodyArrowPrefab, Hero.hero.bodyArrowTargets[3].position, Quaternion.identity) as GameObject).GetComponent<ArrowInBody>().Init(Hero.hero.bodyArrowTargets[3], 1.1f);
+				(UnityEngine.Object.Instantiate(bodyArrowPrefab, Hero.hero.bodyArrowTargets[4].position, Quaternion.identity) as GameObject).GetComponent<ArrowInBody>().Init(Hero.hero.bodyArrowTargets[4], 1.4f);
 			}
 			isShowingMultiGlyph = false;
 			NewGlyphAnimator.glyphAnimator.Cancel();
@@ -1385,9 +1368,8 @@ public class WaveManager : MonoBehaviour
 			ShakeCamera();
 			playmakerEffect.SendEvent("Flash");
 		}
-		heroController.scrollingManager.skyTint.Tint((float)heroHealth / (float)heroHealthAtStart);
-		Renderer[] array = lifeMeters;
-		foreach (Renderer renderer in array)
+		heroController.scrollingManager.skyTint.Tint((float)heroHealth / heroHealthAtStart);
+		foreach (Renderer renderer in lifeMeters)
 		{
 			renderer.enabled = false;
 		}
@@ -1449,9 +1431,8 @@ public class WaveManager : MonoBehaviour
 			Hero.hero.audio.PlayOneShot(healthPickupSound);
 			healthPickup.EmitAll(true);
 		}
-		heroController.scrollingManager.skyTint.Tint((float)heroHealth / (float)heroHealthAtStart);
-		Renderer[] array = lifeMeters;
-		foreach (Renderer renderer in array)
+		heroController.scrollingManager.skyTint.Tint((float)heroHealth / heroHealthAtStart);
+		foreach (Renderer renderer in lifeMeters)
 		{
 			renderer.enabled = false;
 		}
@@ -1481,14 +1462,14 @@ public class WaveManager : MonoBehaviour
 	private void MoveGlyphText()
 	{
 		glyphResults.transform.localPosition = new Vector3(UnityEngine.Random.Range(-200f, 200f), UnityEngine.Random.Range(-300f, -128f), 27f);
-		float num = UnityEngine.Random.Range(-30f, 30f);
-		if (num < 0f)
+		float angle = UnityEngine.Random.Range(-30f, 30f);
+		if (angle < 0f)
 		{
-			glyphResults.transform.localEulerAngles = new Vector3(0f, 0f, 360f + num);
+			glyphResults.transform.localEulerAngles = new Vector3(0f, 0f, 360f + angle);
 		}
 		else
 		{
-			glyphResults.transform.localEulerAngles = new Vector3(0f, 0f, num);
+			glyphResults.transform.localEulerAngles = new Vector3(0f, 0f, angle);
 		}
 		glyphResults.transform.localScale = Vector3.one * 5f;
 	}
@@ -1537,18 +1518,18 @@ public class WaveManager : MonoBehaviour
 		// Formats as m:ss; 75 gives "1:15", 60 gives "1:00", 7 gives "0:07".
 		if (seconds > 60)
 		{
-			int num = seconds;
-			int num2 = 0;
-			while (num >= 60)
+			int secondsLeft = seconds;
+			int minutes = 0;
+			while (secondsLeft >= 60)
 			{
-				num -= 60;
-				num2++;
+				secondsLeft -= 60;
+				minutes++;
 			}
-			if (num == 0)
+			if (secondsLeft == 0)
 			{
-				return num2 + ":00";
+				return minutes + ":00";
 			}
-			return (num >= 10) ? (num2 + ":" + num) : (num2 + ":0" + num);
+			return (secondsLeft >= 10) ? (minutes + ":" + secondsLeft) : (minutes + ":0" + secondsLeft);
 		}
 		if (seconds == 60)
 		{
@@ -1615,17 +1596,16 @@ public class WaveManager : MonoBehaviour
 		{
 			return;
 		}
-		List<WaveManagerMove> list = new List<WaveManagerMove>();
-		WaveManagerMove[] array = moves;
-		foreach (WaveManagerMove item in array)
+		List<WaveManagerMove> keptMoves = new List<WaveManagerMove>();
+		foreach (WaveManagerMove move in moves)
 		{
-			list.Add(item);
+			keptMoves.Add(move);
 		}
-		list.Remove(moves[moveToDelete]);
-		moves = new WaveManagerMove[list.Count];
-		for (int j = 0; j < list.Count; j++)
+		keptMoves.Remove(moves[moveToDelete]);
+		moves = new WaveManagerMove[keptMoves.Count];
+		for (int j = 0; j < keptMoves.Count; j++)
 		{
-			moves[j] = list[j];
+			moves[j] = keptMoves[j];
 		}
 	}
 
@@ -1644,17 +1624,16 @@ public class WaveManager : MonoBehaviour
 		{
 			return;
 		}
-		List<WaveManagerMove> list = new List<WaveManagerMove>();
-		WaveManagerMove[] array = comboMoves;
-		foreach (WaveManagerMove item in array)
+		List<WaveManagerMove> keptMoves = new List<WaveManagerMove>();
+		foreach (WaveManagerMove move in comboMoves)
 		{
-			list.Add(item);
+			keptMoves.Add(move);
 		}
-		list.Remove(comboMoves[comboMoveToDelete]);
-		comboMoves = new WaveManagerMove[list.Count];
-		for (int j = 0; j < list.Count; j++)
+		keptMoves.Remove(comboMoves[comboMoveToDelete]);
+		comboMoves = new WaveManagerMove[keptMoves.Count];
+		for (int j = 0; j < keptMoves.Count; j++)
 		{
-			comboMoves[j] = list[j];
+			comboMoves[j] = keptMoves[j];
 		}
 	}
 
