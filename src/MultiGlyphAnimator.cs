@@ -292,11 +292,11 @@ public class MultiGlyphAnimator : MonoBehaviour {
 			}
 		}
 		
-		// A swipe type of 4 means no swipe is waiting; reading one sets it back to 4 so each swipe
-		// is scored once.
-		if (waveManager.currentSwipeType != 4 && lastGlyphSwiped != glyphGroups.Count-1 && CurrentGlyph != null){
+		// A swipe type of None means no swipe is waiting; reading one sets it back to None so each
+		// swipe is scored once.
+		if (waveManager.currentSwipeType != (int)InputManager.SwipeType.None && lastGlyphSwiped != glyphGroups.Count-1 && CurrentGlyph != null){
 			if (waveManager.currentSwipeType == CurrentGlyph.glyphDirection){
-				waveManager.currentSwipeType = 4;
+				waveManager.currentSwipeType = (int)InputManager.SwipeType.None;
 				CurrentGlyph.SetDisplayMode(2);
 				StatisticsManager.statisticsManager.Scored();
 				SoundsAndEffects.s.audio.PlayOneShot(SoundsAndEffects.s.swipeGood);
@@ -311,7 +311,7 @@ public class MultiGlyphAnimator : MonoBehaviour {
 				}
 			}
 			else{
-				waveManager.currentSwipeType = 4;
+				waveManager.currentSwipeType = (int)InputManager.SwipeType.None;
 				CurrentGlyph.SetDisplayMode(1);
 				StatisticsManager.statisticsManager.ScoreFailed();
 				waveManager.SpawnLightningBolt();

@@ -141,7 +141,7 @@ public class NewGlyphAnimator : MonoBehaviour {
 		}
 		
 		// check if you swipe the right direction
-		if(waveManager.currentSwipeType == (int)(InputManager.SwipeType) CurrentGlyph.glyphDirection) {
+		if(waveManager.currentSwipeType == CurrentGlyph.glyphDirection) {
 			waveManager.currentSwipeType = (int)InputManager.SwipeType.None;
 			
 			// Keeps the reference because CurrentGlyph moves to the next glyph once

@@ -377,7 +377,7 @@ public static class QuestManager
 			return true;
 		}
 		int index = (int)Enum.Parse(typeof(Quest.QuestLevel), area);
-		return index == 0 || Saved("Unlocked" + areaSaveNames[index]) != 0f;
+		return index == (int)Quest.QuestLevel.CrowsLanding || Saved("Unlocked" + areaSaveNames[index]) != 0f;
 	}
 
 	static int Progress(Quest quest)

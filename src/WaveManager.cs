@@ -129,7 +129,7 @@ public class WaveManager : MonoBehaviour
 	private int lastTapToContinueFlash;
 
 	[NonSerialized]
-	public int currentSwipeType = 4;
+	public int currentSwipeType = (int)InputManager.SwipeType.None;
 
 	private int brosSpawned;
 
