@@ -468,7 +468,7 @@ public class SaveState : MonoBehaviour {
     public static void InitializeQuestSaveStrings() {
         questSaveStrings = new Dictionary<string, int>();
         
-        var s = new string[] {
+        var counterNames = new string[] {
             "ChestPickedUp",
             "AmphoraPickedUp",
             "PursePickedUp",
@@ -480,19 +480,19 @@ public class SaveState : MonoBehaviour {
             "ArrowHailsSurvived"
         };
 
-        var h = P31Prefs.getDictionary("QuestSaveStrings");
+        var savedStrings = P31Prefs.getDictionary("QuestSaveStrings");
         var needToRecreate = false;
         
         // If hash not gotten, create.
-        if (h == null) {
+        if (savedStrings == null) {
             needToRecreate = true;
         } else {
 
             // If keys changed, create.
-            foreach (var i in s) {
-                foreach (var p in Enum.GetNames(typeof(QuestManager.Quest.QuestLevel))) {
-                    if (!h.ContainsKey(i + p)) {
-                        Debug.Log("Missing key '" + i + p + "'.  Need to recreate hashtable.");
+            foreach (var counterName in counterNames) {
+                foreach (var level in Enum.GetNames(typeof(QuestManager.Quest.QuestLevel))) {
+                    if (!savedStrings.ContainsKey(counterName + level)) {
+                        Debug.Log("Missing key '" + counterName + level + "'.  Need to recreate hashtable.");
                         needToRecreate = true;
                         // This break leaves only the inner loop. The outer loop keeps checking,
                         // but needToRecreate stays true.
@@ -505,9 +505,9 @@ public class SaveState : MonoBehaviour {
         if (needToRecreate) {
             Debug.Log("Creating / recreating hashtable.");
 
-            foreach (var i in s) {
-                foreach (var p in Enum.GetNames(typeof(QuestManager.Quest.QuestLevel))) {
-                    questSaveStrings.Add(i + p, 0);
+            foreach (var counterName in counterNames) {
+                foreach (var level in Enum.GetNames(typeof(QuestManager.Quest.QuestLevel))) {
+                    questSaveStrings.Add(counterName + level, 0);
                 }
             }
 
@@ -517,11 +517,11 @@ public class SaveState : MonoBehaviour {
         } else {
 
             Debug.Log("Refreshing questSaveString from hashtable.");
-            foreach (string k in h.Keys) {
+            foreach (string k in savedStrings.Keys) {
                 // Values are parsed through ToString because the stored dictionary gives back
-                // objects rather than ints. Keys that are saved but no longer listed in s are
-                // kept.
-                questSaveStrings.Add(k, Int32.Parse(h[k].ToString()));
+                // objects rather than ints. Keys that are saved but no longer listed in
+                // counterNames are kept.
+                questSaveStrings.Add(k, Int32.Parse(savedStrings[k].ToString()));
             }
         }
     }
@@ -1377,8 +1377,8 @@ public class SaveState : MonoBehaviour {
         TextAsset textAsset = Resources.Load("inventory_" + region) as TextAsset;
         StringReader stringReader = new StringReader(textAsset.text);
         string lineString;
-        // hasNew is true only when no new-item table was saved, as on a first run.
-        bool hasNew = (newInventory.Count == 0);
+        // noNewInventorySaved is true only when no new-item table was saved, as on a first run.
+        bool noNewInventorySaved = (newInventory.Count == 0);
 
         stringReader.ReadLine ();
         while ((lineString = stringReader.ReadLine ()) != null){
@@ -1408,7 +1408,7 @@ public class SaveState : MonoBehaviour {
 
                     // Starting items get -1 in newInventory and all others get 0, so starting
                     // items can be told apart from zero counts.
-                    if (hasNew || !newInventory.ContainsKey(stringArray[0]))
+                    if (noNewInventorySaved || !newInventory.ContainsKey(stringArray[0]))
                         newInventory.Add(stringArray[0],(Int32.Parse(stringArray[3]) == 1) ? -1 : 0);
 
                     weapons[weapons.Count - 1].requiredLevel = Int32.Parse(stringArray[4]);
@@ -1418,8 +1418,7 @@ public class SaveState : MonoBehaviour {
                     weapons[weapons.Count - 1].damagePerBattle = Int32.Parse(stringArray[7]);
                     // "(nl)" in the file stands for a line break, since a raw newline would end
                     // the CSV row.
-                    string tmp = stringArray[9].Replace("(nl)", "\n");
-                    weapons[weapons.Count - 1].realFlavorText = tmp;
+                    weapons[weapons.Count - 1].realFlavorText = stringArray[9].Replace("(nl)", "\n");
                     weapons[weapons.Count -1].copperCost = Int32.Parse(stringArray[10]);
                     weapons[weapons.Count -1].bronzeCost = Int32.Parse(stringArray[11]);
                     weapons[weapons.Count -1].ironCost = Int32.Parse(stringArray[12]);
@@ -1442,7 +1441,7 @@ public class SaveState : MonoBehaviour {
 
                     armors[armors.Count - 1].goldCost = Int32.Parse(stringArray[2]);
 
-                    if (hasNew || !newInventory.ContainsKey(stringArray[0]))
+                    if (noNewInventorySaved || !newInventory.ContainsKey(stringArray[0]))
                         newInventory.Add(stringArray[0],(Int32.Parse(stringArray[3]) == 1) ? -1 : 0);
 
                     armors[armors.Count - 1].requiredLevel = Int32.Parse(stringArray[4]);
@@ -1479,7 +1478,7 @@ public class SaveState : MonoBehaviour {
 
                     helms[helms.Count - 1].goldCost = Int32.Parse(stringArray[2]);
 
-                    if (hasNew || !newInventory.ContainsKey(stringArray[0]))
+                    if (noNewInventorySaved || !newInventory.ContainsKey(stringArray[0]))
                         newInventory.Add(stringArray[0],(Int32.Parse(stringArray[3]) == 1) ? -1 : 0);
 
                     helms[helms.Count - 1].requiredLevel = Int32.Parse(stringArray[4]);
@@ -1510,7 +1509,7 @@ public class SaveState : MonoBehaviour {
 
                     shields[shields.Count - 1].goldCost = Int32.Parse(stringArray[2]);
 
-                    if (hasNew || !newInventory.ContainsKey(stringArray[0]))
+                    if (noNewInventorySaved || !newInventory.ContainsKey(stringArray[0]))
                         newInventory.Add(stringArray[0],(Int32.Parse(stringArray[3]) == 1) ? -1 : 0);
 
                     shields[shields.Count - 1].requiredLevel = Int32.Parse(stringArray[4]);
@@ -1543,7 +1542,7 @@ public class SaveState : MonoBehaviour {
 
                 familiars[familiars.Count - 1].goldCost = Int32.Parse(stringArray[2]);
 
-                if (hasNew || !newInventory.ContainsKey(stringArray[0]))
+                if (noNewInventorySaved || !newInventory.ContainsKey(stringArray[0]))
                     newInventory.Add(stringArray[0],(Int32.Parse(stringArray[3]) == 1) ? -1 : 0);
 
                 familiars[familiars.Count - 1].requiredLevel = Int32.Parse(stringArray[4]);
