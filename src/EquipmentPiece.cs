@@ -28,8 +28,8 @@ public class EquipmentPiece : MonoBehaviour
 	/// Gradients captured in Awake; SetGlowOpacity scales the alpha from these. They stay null when
 	/// the child glow object is missing.
 	/// </summary>
-	private Color[] emitterDefaultColors;
-	private Color[] emitterDefaultColors1;
+	private Color[] rageGlowDefaultColors;
+	private Color[] auraGlowDefaultColors;
 	
 	//Item-specific details.
 	public string friendlyName;
@@ -51,17 +51,17 @@ public class EquipmentPiece : MonoBehaviour
 	
 	private void Awake()
 	{
-		Transform glowAura = transform.FindChild("RageGlow");
-		Transform glowAura1 = transform.FindChild("AuraGlow");
-		if(glowAura)
+		Transform rageGlowChild = transform.FindChild("RageGlow");
+		Transform auraGlowChild = transform.FindChild("AuraGlow");
+		if(rageGlowChild)
 		{
-			rageGlow = glowAura.particleEmitter;
-			emitterDefaultColors = rageGlow.GetComponent<ParticleAnimator>().colorAnimation;
+			rageGlow = rageGlowChild.particleEmitter;
+			rageGlowDefaultColors = rageGlow.GetComponent<ParticleAnimator>().colorAnimation;
 		}
-		if(glowAura1)
+		if(auraGlowChild)
 		{
-			AuraGlow = glowAura1.particleEmitter;
-			emitterDefaultColors1 = AuraGlow.GetComponent<ParticleAnimator>().colorAnimation;
+			AuraGlow = auraGlowChild.particleEmitter;
+			auraGlowDefaultColors = AuraGlow.GetComponent<ParticleAnimator>().colorAnimation;
 		}
 	}
 	
@@ -154,33 +154,33 @@ public class EquipmentPiece : MonoBehaviour
 		{
 			// The colour animation must have at least five entries. Each keeps its RGB while alpha
 			// lerps from 0 to the default alpha by opacity.
-			Color[] emitterColors = new Color[5];
-			emitterColors[0] = Color.Lerp(new Color(emitterDefaultColors[0].r, emitterDefaultColors[0].g, emitterDefaultColors[0].b, 0f),
-			                              new Color(emitterDefaultColors[0].r, emitterDefaultColors[0].g, emitterDefaultColors[0].b, emitterDefaultColors[0].a), opacity);
-			emitterColors[1] = Color.Lerp(new Color(emitterDefaultColors[1].r, emitterDefaultColors[1].g, emitterDefaultColors[1].b, 0f),
-			                              new Color(emitterDefaultColors[1].r, emitterDefaultColors[1].g, emitterDefaultColors[1].b, emitterDefaultColors[1].a), opacity);
-			emitterColors[2] = Color.Lerp(new Color(emitterDefaultColors[2].r, emitterDefaultColors[2].g, emitterDefaultColors[2].b, 0f),
-			                              new Color(emitterDefaultColors[2].r, emitterDefaultColors[2].g, emitterDefaultColors[2].b, emitterDefaultColors[2].a), opacity);
-			emitterColors[3] = Color.Lerp(new Color(emitterDefaultColors[3].r, emitterDefaultColors[3].g, emitterDefaultColors[3].b, 0f),
-			                              new Color(emitterDefaultColors[3].r, emitterDefaultColors[3].g, emitterDefaultColors[3].b, emitterDefaultColors[3].a), opacity);
-			emitterColors[4] = Color.Lerp(new Color(emitterDefaultColors[4].r, emitterDefaultColors[4].g, emitterDefaultColors[4].b, 0f),
-			                              new Color(emitterDefaultColors[4].r, emitterDefaultColors[4].g, emitterDefaultColors[4].b, emitterDefaultColors[4].a), opacity);
-			rageGlow.GetComponent<ParticleAnimator>().colorAnimation = emitterColors;
+			Color[] rageGlowColors = new Color[5];
+			rageGlowColors[0] = Color.Lerp(new Color(rageGlowDefaultColors[0].r, rageGlowDefaultColors[0].g, rageGlowDefaultColors[0].b, 0f),
+			                               new Color(rageGlowDefaultColors[0].r, rageGlowDefaultColors[0].g, rageGlowDefaultColors[0].b, rageGlowDefaultColors[0].a), opacity);
+			rageGlowColors[1] = Color.Lerp(new Color(rageGlowDefaultColors[1].r, rageGlowDefaultColors[1].g, rageGlowDefaultColors[1].b, 0f),
+			                               new Color(rageGlowDefaultColors[1].r, rageGlowDefaultColors[1].g, rageGlowDefaultColors[1].b, rageGlowDefaultColors[1].a), opacity);
+			rageGlowColors[2] = Color.Lerp(new Color(rageGlowDefaultColors[2].r, rageGlowDefaultColors[2].g, rageGlowDefaultColors[2].b, 0f),
+			                               new Color(rageGlowDefaultColors[2].r, rageGlowDefaultColors[2].g, rageGlowDefaultColors[2].b, rageGlowDefaultColors[2].a), opacity);
+			rageGlowColors[3] = Color.Lerp(new Color(rageGlowDefaultColors[3].r, rageGlowDefaultColors[3].g, rageGlowDefaultColors[3].b, 0f),
+			                               new Color(rageGlowDefaultColors[3].r, rageGlowDefaultColors[3].g, rageGlowDefaultColors[3].b, rageGlowDefaultColors[3].a), opacity);
+			rageGlowColors[4] = Color.Lerp(new Color(rageGlowDefaultColors[4].r, rageGlowDefaultColors[4].g, rageGlowDefaultColors[4].b, 0f),
+			                               new Color(rageGlowDefaultColors[4].r, rageGlowDefaultColors[4].g, rageGlowDefaultColors[4].b, rageGlowDefaultColors[4].a), opacity);
+			rageGlow.GetComponent<ParticleAnimator>().colorAnimation = rageGlowColors;
 		}
 		if(AuraGlow)
 		{
-			Color[] emitterColors1 = new Color[5];
-			emitterColors1[0] = Color.Lerp(new Color(emitterDefaultColors1[0].r, emitterDefaultColors1[0].g, emitterDefaultColors1[0].b, 0f),
-			                               new Color(emitterDefaultColors1[0].r, emitterDefaultColors1[0].g, emitterDefaultColors1[0].b, emitterDefaultColors1[0].a), opacity);
-			emitterColors1[1] = Color.Lerp(new Color(emitterDefaultColors1[1].r, emitterDefaultColors1[1].g, emitterDefaultColors1[1].b, 0f),
-			                               new Color(emitterDefaultColors1[1].r, emitterDefaultColors1[1].g, emitterDefaultColors1[1].b, emitterDefaultColors1[1].a), opacity);
-			emitterColors1[2] = Color.Lerp(new Color(emitterDefaultColors1[2].r, emitterDefaultColors1[2].g, emitterDefaultColors1[2].b, 0f),
-			                               new Color(emitterDefaultColors1[2].r, emitterDefaultColors1[2].g, emitterDefaultColors1[2].b, emitterDefaultColors1[2].a), opacity);
-			emitterColors1[3] = Color.Lerp(new Color(emitterDefaultColors1[3].r, emitterDefaultColors1[3].g, emitterDefaultColors1[3].b, 0f),
-			                               new Color(emitterDefaultColors1[3].r, emitterDefaultColors1[3].g, emitterDefaultColors1[3].b, emitterDefaultColors1[3].a), opacity);
-			emitterColors1[4] = Color.Lerp(new Color(emitterDefaultColors1[4].r, emitterDefaultColors1[4].g, emitterDefaultColors1[4].b, 0f),
-			                               new Color(emitterDefaultColors1[4].r, emitterDefaultColors1[4].g, emitterDefaultColors1[4].b, emitterDefaultColors1[4].a), opacity);
-			AuraGlow.GetComponent<ParticleAnimator>().colorAnimation = emitterColors1;
+			Color[] auraGlowColors = new Color[5];
+			auraGlowColors[0] = Color.Lerp(new Color(auraGlowDefaultColors[0].r, auraGlowDefaultColors[0].g, auraGlowDefaultColors[0].b, 0f),
+			                               new Color(auraGlowDefaultColors[0].r, auraGlowDefaultColors[0].g, auraGlowDefaultColors[0].b, auraGlowDefaultColors[0].a), opacity);
+			auraGlowColors[1] = Color.Lerp(new Color(auraGlowDefaultColors[1].r, auraGlowDefaultColors[1].g, auraGlowDefaultColors[1].b, 0f),
+			                               new Color(auraGlowDefaultColors[1].r, auraGlowDefaultColors[1].g, auraGlowDefaultColors[1].b, auraGlowDefaultColors[1].a), opacity);
+			auraGlowColors[2] = Color.Lerp(new Color(auraGlowDefaultColors[2].r, auraGlowDefaultColors[2].g, auraGlowDefaultColors[2].b, 0f),
+			                               new Color(auraGlowDefaultColors[2].r, auraGlowDefaultColors[2].g, auraGlowDefaultColors[2].b, auraGlowDefaultColors[2].a), opacity);
+			auraGlowColors[3] = Color.Lerp(new Color(auraGlowDefaultColors[3].r, auraGlowDefaultColors[3].g, auraGlowDefaultColors[3].b, 0f),
+			                               new Color(auraGlowDefaultColors[3].r, auraGlowDefaultColors[3].g, auraGlowDefaultColors[3].b, auraGlowDefaultColors[3].a), opacity);
+			auraGlowColors[4] = Color.Lerp(new Color(auraGlowDefaultColors[4].r, auraGlowDefaultColors[4].g, auraGlowDefaultColors[4].b, 0f),
+			                               new Color(auraGlowDefaultColors[4].r, auraGlowDefaultColors[4].g, auraGlowDefaultColors[4].b, auraGlowDefaultColors[4].a), opacity);
+			AuraGlow.GetComponent<ParticleAnimator>().colorAnimation = auraGlowColors;
 		}
 	}
 }

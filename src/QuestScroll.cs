@@ -9,7 +9,7 @@ public class QuestScroll : MonoBehaviour {
 	public Renderer[] questNews;
 	public GameObject smearPrefab;
 	public Renderer[] crosses;
-	private Renderer[] tempCrosses;
+	private Renderer[] originalCrosses;
 	public Renderer[] quest0Crosses, quest1Crosses, quest2Crosses;
 	public Transform[] quest0CrossPositions, quest1CrossPositions, quest2CrossPositions;
 	public SpriteText levelUpMessage;
@@ -57,7 +57,7 @@ public class QuestScroll : MonoBehaviour {
 		if(QuestManager.activeQuests[1] != null) { for(int i = 0; i < QuestManager.activeQuests[1].crossReward; i++) { quest1Crosses[i].enabled = true; } }
 		if(QuestManager.activeQuests[2] != null) { for(int i = 0; i < QuestManager.activeQuests[2].crossReward; i++) { quest2Crosses[i].enabled = true; } }
 		
-		tempCrosses = crosses.Clone() as Renderer[];
+		originalCrosses = crosses.Clone() as Renderer[];
 		InitializeBottomCrosses();
 		
 		levelUpMessage.transform.parent.gameObject.SetActiveRecursively(false);
@@ -238,7 +238,7 @@ public class QuestScroll : MonoBehaviour {
 		foreach(Renderer r in crosses) {
 			r.enabled = false;
 		}
-		crosses = tempCrosses.Clone() as Renderer[];
+		crosses = originalCrosses.Clone() as Renderer[];
 		if(QuestManager.playerLevels[QuestManager.CurrentPlayerLevel - 1].crossRequirement % 2 == 0) {
 			List<Renderer> temp = new List<Renderer>(30);
 			for(int i = 7; i < 30; i++) { temp.Add(crosses[i]); }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class RageBall : MonoBehaviour {
-	private ParticleSystem particleRenderer;
+	private ParticleSystem rageParticles;
 	public Transform target;
 	private Vector3 targetVector;
 	
@@ -15,19 +15,19 @@ public class RageBall : MonoBehaviour {
 	private void Start()
 	{
 		mainCamera = ((MainSceneCamera) FindObjectOfType(typeof(MainSceneCamera))).camera;
-		particleRenderer = GetComponent<ParticleSystem>();
+		rageParticles = GetComponent<ParticleSystem>();
 		// Fixed z of -995 keeps the ball on the same depth plane as the spawn point.
 		targetVector = new Vector3(target.position.x, target.position.y, -995);
 	}
 	
 	private void Update()
 	{
-		if(particleRenderer.enableEmission) {		
+		if(rageParticles.enableEmission) {		
 			// Lerp factor of 2 per second reaches the target in 0.5 s, which is when emission
 			// stops.
 			transform.position = Vector3.Lerp(spawnPoint, targetVector, (Time.realtimeSinceStartup - startTime) * 2f);
 			if(Time.realtimeSinceStartup - startTime > 0.5f) {
-				particleRenderer.enableEmission = false;
+				rageParticles.enableEmission = false;
 			}
 		}
 	}
@@ -37,7 +37,7 @@ public class RageBall : MonoBehaviour {
 		tempTarget = s;
 		AttachToTempTarget();
 		startTime = Time.realtimeSinceStartup;
-		particleRenderer.enableEmission = true;
+		rageParticles.enableEmission = true;
 	}
 	
 	private void AttachToTempTarget()

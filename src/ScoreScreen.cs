@@ -72,7 +72,7 @@ public class ScoreScreen : MonoBehaviour {
 	private void Update()
 	{
 		if(Time.time - lastLightningStrikeTime > lightningStrikeGap) {
-			GameObject lightning = ((GameObject) Instantiate(lightningBolts[Random.Range(0, lightningBolts.Length)], Vector3.zero, Quaternion.identity)) as GameObject;
+			GameObject lightning = (GameObject) Instantiate(lightningBolts[Random.Range(0, lightningBolts.Length)], Vector3.zero, Quaternion.identity);
 			lightning.transform.parent = lightningSpawnPoint;
 			lightning.transform.localPosition = new Vector3(Random.Range(-3f, 3f), 0f, 0f);
 			lightning.transform.localRotation = Quaternion.identity;

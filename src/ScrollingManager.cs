@@ -82,22 +82,22 @@ public class ScrollingManager : MonoBehaviour
         // Requires landscapes.Length to be at least landscapesToKeepInPlay, after the clamp to 3;
         // otherwise this copy runs past the array.
         landscapesInPlay = new LandscapeStrip[landscapesToKeepInPlay];
-        for(int lsip = 0; lsip < landscapesToKeepInPlay; ++lsip)
+        for(int i = 0; i < landscapesToKeepInPlay; ++i)
         {
-            landscapesInPlay[lsip] = landscapes[lsip];
+            landscapesInPlay[i] = landscapes[i];
         }
         unusedLandscapes = new System.Collections.Generic.List<LandscapeStrip>();
-        for(int gen = landscapesToKeepInPlay; gen < landscapes.Length; ++gen)
+        for(int i = landscapesToKeepInPlay; i < landscapes.Length; ++i)
         {
-            unusedLandscapes.Add(landscapes[gen]);
+            unusedLandscapes.Add(landscapes[i]);
         }
-        foreach(LandscapeStrip lscop in landscapesInPlay)
+        foreach(LandscapeStrip landscape in landscapesInPlay)
         {
-            lscop.inPlay = true;
+            landscape.inPlay = true;
         }
-        for(int lscopIndx = 3; lscopIndx < landscapesInPlay.Length; ++lscopIndx) //3 because the first 3 won't have anything on them.
+        for(int i = 3; i < landscapesInPlay.Length; ++i) //3 because the first 3 won't have anything on them.
         {
-            landscapesInPlay[lscopIndx].Regenerate(this);
+            landscapesInPlay[i].Regenerate(this);
         }
 
 
@@ -175,9 +175,9 @@ public class ScrollingManager : MonoBehaviour
             // The unloaded strip goes to the back of the pool before GrabNewLandscape runs, so the
             // pool never empties here, even when all strips are in play.
             unusedLandscapes.Add(landscapesInPlay[0]);
-            for (int ls = 0; ls < landscapesInPlay.Length-1; ++ls)
+            for (int i = 0; i < landscapesInPlay.Length-1; ++i)
             {
-                landscapesInPlay[ls] = landscapesInPlay[ls + 1];
+                landscapesInPlay[i] = landscapesInPlay[i + 1];
             }
             landscapesInPlay[landscapesInPlay.Length - 1] = GrabNewLandscape();
             landscapesInPlay[landscapesInPlay.Length - 1].transform.position = new Vector3(landscapesInPlay[landscapesInPlay.Length - 2].transform.position.x + landscapeWidth, landscapesInPlay[landscapesInPlay.Length - 2].transform.position.y, landscapesInPlay[landscapesInPlay.Length - 2].transform.position.z);

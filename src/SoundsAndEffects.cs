@@ -57,9 +57,9 @@ public class SoundsAndEffects : MonoBehaviour {
 		AudioClip clip = null;
 		if(!SaveState.isLowEndDevice) {
 			if(eType == EffectType.MetalSpark) {
-				effect = ((GameObject) Instantiate(metalSparkPrefab, spawnPoint.position, spawnPoint.rotation)) as GameObject;
+				effect = (GameObject) Instantiate(metalSparkPrefab, spawnPoint.position, spawnPoint.rotation);
 			} else {
-				effect = ((GameObject) Instantiate(blankAudioPrefab, spawnPoint.position, spawnPoint.rotation)) as GameObject;
+				effect = (GameObject) Instantiate(blankAudioPrefab, spawnPoint.position, spawnPoint.rotation);
 			}
 		}
 		
