@@ -39,7 +39,7 @@ public sealed class Play
 			process.StandardInput.Close();
 			string output = process.StandardOutput.ReadToEnd();
 			process.WaitForExit();
-			// A script's exception (a missing text key among them) fails every job.
+			// A script's exception (a missing text key among them) fails every test.
 			Xunit.Assert.DoesNotContain("[exception]", output);
 			return output;
 		}
@@ -84,12 +84,12 @@ public sealed class Play
 		return output.Substring(output.LastIndexOf("[show]"));
 	}
 
-	// From the language scene to the table: a language button, the splash, the title and the story skipped.
-	// From the table into Crow's Landing, past the load screen, the landing and the first-run tutorial.
+	// From the table into Crow's Landing, past the load screen and the landing, up to the first-run tutorial.
 	public static readonly string[] ToCrowsLanding = { "press CrowsLandingButton", "wait 2", "press TravelYes", "wait 4" };
 
 	// From the table to the book's quest page, and what it shows.
 	public static readonly string[] QuestPage = { "press Book", "wait 2", "press Quests", "wait 1.5", "show" };
 
+	// From the language scene to the table: a language button, the splash, the title and the story skipped.
 	public static readonly string[] ToTable = { "press English", "wait 6", "tap", "frames 5", "tap", "wait 3", "tap", "tap", "wait 3" };
 }

@@ -3,12 +3,12 @@ using Xunit;
 // Quests: progress in runs, the table's scroll, the book's quest page and the pause menu.
 public class QuestTests
 {
-	const string Seen = "SeenMenuTutorial=1";
+	const string MenuTutorialSeen = "SeenMenuTutorial=1";
 
 	[Fact]
 	public void QuestFinishedInARunIsPaidByTheScrollWithALevelUpAndNewQuests()
 	{
-		Play play = new Play().Save(Seen, "CrossesCollected=2");
+		Play play = new Play().Save(MenuTutorialSeen, "CrossesCollected=2");
 		play.Seed = 2;
 		string output = play.Run(Play.ToTable, Play.ToCrowsLanding, "press TutorialOk", "press Crow", "wait 0.2", "show", "key Escape", "press Quit",
 			"press QuitYes", "wait 4", "show", "press LevelUpOk", "wait 4", "show");
@@ -23,7 +23,7 @@ public class QuestTests
 	[Fact]
 	public void ArrowHailsAndMetresCountTowardsQuests()
 	{
-		Play hail = new Play().Save(Seen, "ActiveQuest1=4");
+		Play hail = new Play().Save(MenuTutorialSeen, "ActiveQuest1=4");
 		hail.Seed = 19;
 		string output = hail.Run(Play.ToTable, Play.ToCrowsLanding, "press TutorialOk", "wait 2.6", "key LeftArrow", "wait 3.2", "key LeftArrow",
 			"wait 9", "show", "wait 10", "key Escape", "show");

@@ -3,12 +3,12 @@ using Xunit;
 // A run: table -> area -> load screen -> level, fought with the arrow keys.
 public class RunTests
 {
-	const string Seen = "SeenMenuTutorial=1";
+	const string MenuTutorialSeen = "SeenMenuTutorial=1";
 
 	[Fact]
 	public void LandingStartsTheRunWithItsHud()
 	{
-		string output = new Play().Save(Seen).Run(Play.ToTable, Play.ToCrowsLanding, "show", "press TutorialOk", "wait 1", "show", "wait 4", "show");
+		string output = new Play().Save(MenuTutorialSeen).Run(Play.ToTable, Play.ToCrowsLanding, "show", "press TutorialOk", "wait 1", "show", "wait 4", "show");
 		Assert.Contains("[scene] CrowsLanding\n", output);
 		Assert.Matches("Distance: [1-9][0-9]*m", Play.LastShow(output));
 		Assert.Contains("Tutorial: Swipe each arrow", output);
@@ -21,7 +21,7 @@ public class RunTests
 	[Fact]
 	public void SwipesAreGradedAgainstTheGlyphs()
 	{
-		string output = new Play().Save(Seen).Run(Play.ToTable, "press Candle", Play.ToCrowsLanding, "press TutorialOk", "wait 2.6", "show",
+		string output = new Play().Save(MenuTutorialSeen).Run(Play.ToTable, "press Candle", Play.ToCrowsLanding, "press TutorialOk", "wait 2.6", "show",
 			"key RightArrow", "show", "wait 2.55", "key DownArrow", "show", "wait 3.3", "show", "key DownArrow", "show", "wait 4.5", "show");
 		Assert.Contains("GlyphHint: RIGHT", output);
 		Assert.Contains("GlyphResult: Perfect!", output);
@@ -37,7 +37,7 @@ public class RunTests
 	[Fact]
 	public void BlockedHailStatsNextWaveAndCombo()
 	{
-		Play play = new Play().Save(Seen);
+		Play play = new Play().Save(MenuTutorialSeen);
 		play.Seed = 19;
 		string output = play.Run(Play.ToTable, Play.ToCrowsLanding, "press TutorialOk", "wait 2.6", "key LeftArrow", "wait 3.2", "key LeftArrow",
 			"wait 13", "show", "tap", "show", "wait 4.3", "key UpArrow", "wait 0.8", "key UpArrow", "wait 0.8", "key RightArrow", "show");
@@ -53,7 +53,7 @@ public class RunTests
 	[Fact]
 	public void UnblockedHailKillsTheHero()
 	{
-		string output = new Play().Save(Seen).Run(Play.ToTable, Play.ToCrowsLanding, "press TutorialOk", "wait 10", "show");
+		string output = new Play().Save(MenuTutorialSeen).Run(Play.ToTable, Play.ToCrowsLanding, "press TutorialOk", "wait 10", "show");
 		Assert.Contains("[scene] Deathscreen", output);
 		Assert.Contains("ReportProgress GPG_ACHIEVEMENT_DEATHS_EMBRACE", output);
 	}
@@ -62,14 +62,14 @@ public class RunTests
 	public void SwipeAsTheHailGlyphRunsOutKillsTheHeroWithoutAnError()
 	{
 		// The hail glyph leaves the lane on the frame the key comes: the hero dies, the swipe finds no glyph.
-		string output = new Play().Save(Seen).Run(Play.ToTable, Play.ToCrowsLanding, "press TutorialOk", "wait 7", "key UpArrow", "wait 3");
+		string output = new Play().Save(MenuTutorialSeen).Run(Play.ToTable, Play.ToCrowsLanding, "press TutorialOk", "wait 7", "key UpArrow", "wait 3");
 		Assert.Contains("[scene] Deathscreen", output);
 	}
 
 	[Fact]
 	public void PauseListsTheQuestsResumesAndQuitsToTheTable()
 	{
-		string output = new Play().Save(Seen).Run(Play.ToTable, Play.ToCrowsLanding, "press TutorialOk", "wait 1", "key Escape", "show",
+		string output = new Play().Save(MenuTutorialSeen).Run(Play.ToTable, Play.ToCrowsLanding, "press TutorialOk", "wait 1", "key Escape", "show",
 			"press Resume", "show", "press Pause", "press Quit", "show", "press QuitYes", "wait 3");
 		Assert.Contains("PauseMenu: PAUSED", output);
 		Assert.Contains("PauseQuests: Walk 100 metres (0/100)", output);

@@ -3,12 +3,12 @@ using Xunit;
 // Death, the score screen and the records a run leaves.
 public class ScoreTests
 {
-	const string Seen = "SeenMenuTutorial=1";
+	const string MenuTutorialSeen = "SeenMenuTutorial=1";
 
 	[Fact]
 	public void ScoreScreenShowsTheRunThenSwordRestartsAndShieldGoesBack()
 	{
-		Play play = new Play().Save(Seen);
+		Play play = new Play().Save(MenuTutorialSeen);
 		string output = play.Run(Play.ToTable, Play.ToCrowsLanding, "press TutorialOk", "press Amphora(Clone)", "wait 2.6", "key UpArrow", "wait 9",
 			"show", "press Sword", "wait 18", "show", "press Shield", "wait 2");
 		Assert.Contains("RunPlayer: Player\n  RunTime: 0:12\n  RunScore: 25\n  RunKills: 1\n  RunGold: 18\n  RunHighScore: New high score!", output);
@@ -28,7 +28,7 @@ public class ScoreTests
 	[Fact]
 	public void StatueResurrectsTheHeroOnceARun()
 	{
-		Play play = new Play().Save(Seen, "Statues=1");
+		Play play = new Play().Save(MenuTutorialSeen, "Statues=1");
 		string output = play.Run(Play.ToTable, Play.ToCrowsLanding, "press TutorialOk", "wait 10", "show", "press Gargoyle", "wait 1.5", "show",
 			"wait 12", "show");
 		Assert.Contains("Gargoyle: Rise again (statues: 1)", output);
@@ -43,7 +43,7 @@ public class ScoreTests
 	[Fact]
 	public void HavenWoodsRecordSurvivesARestart()
 	{
-		Play play = new Play().Save(Seen, "Gold=500", "UnlockedHavenWood=1", "UnveiledHavenWood=1");
+		Play play = new Play().Save(MenuTutorialSeen, "Gold=500", "UnlockedHavenWood=1", "UnveiledHavenWood=1");
 		string[] toHavenWoods = { "press HavenWoodsButton", "wait 2", "press TravelYes", "wait 4" };
 		play.Run(Play.ToTable, toHavenWoods, "press TutorialOk", "wait 12", "press Shield", "wait 3");
 		Assert.Matches("\"HavenWoodLongestDistance\":[1-9]", play.Prefs);

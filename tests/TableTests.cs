@@ -3,7 +3,7 @@ using Xunit;
 // The table hub, reached from the start through the language scene and the intro.
 public class TableTests
 {
-	const string Seen = "SeenMenuTutorial=1";
+	const string MenuTutorialSeen = "SeenMenuTutorial=1";
 
 	[Fact]
 	public void HelpScrollShowsOnTheFirstVisitOnly()
@@ -19,7 +19,7 @@ public class TableTests
 	[Fact]
 	public void PurseShowsGoldAndGemsAndItsBagFollowsTheGold()
 	{
-		string output = new Play().Save(Seen, "Gold=150", "Gems=3").Run(Play.ToTable, "press Gold", "press Gems", "show", "wait 2.1", "show");
+		string output = new Play().Save(MenuTutorialSeen, "Gold=150", "Gems=3").Run(Play.ToTable, "press Gold", "press Gems", "show", "wait 2.1", "show");
 		Assert.Contains("GoldPopup: 150 Gold", output);
 		Assert.Contains("GemPopup: 3 gems", output);
 		Assert.Contains("PurseMedium: A bag of gold", output);
@@ -29,7 +29,7 @@ public class TableTests
 	[Fact]
 	public void QuitDialogAsksAndQuits()
 	{
-		string output = new Play().Save(Seen).Run(Play.ToTable, "key Escape", "show", "press QuitNo", "show", "key Escape", "press QuitYes");
+		string output = new Play().Save(MenuTutorialSeen).Run(Play.ToTable, "key Escape", "show", "press QuitNo", "show", "key Escape", "press QuitYes");
 		Assert.Contains("QuitQuestion: Quit the game?", output);
 		Assert.DoesNotContain("QuitQuestion", Play.LastShow(output));
 		Assert.Contains("[quit]", output);
@@ -39,7 +39,7 @@ public class TableTests
 	public void CandleChoosesTheDayOrNightLevel()
 	{
 		string[] travel = Play.ToCrowsLanding;
-		Play play = new Play().Save(Seen, "Gold=500");
+		Play play = new Play().Save(MenuTutorialSeen, "Gold=500");
 		Assert.Contains("CrowsLanding_night", play.Run(Play.ToTable, "press Candle", travel));
 		Assert.Contains("[scene] CrowsLanding\n", play.Run(Play.ToTable, "press Candle", "press Candle", travel));
 		// After a long time off, a relit candle settles as fast as at the start and can be put out again.
@@ -49,7 +49,7 @@ public class TableTests
 	[Fact]
 	public void BookOptionsAreSaved()
 	{
-		Play play = new Play().Save(Seen);
+		Play play = new Play().Save(MenuTutorialSeen);
 		string output = play.Run(Play.ToTable, "press Book", "wait 2", "press Options", "wait 2", "show", "press BloodToggle", "press GlyphToggle",
 			"slide MusicSlider 0.3", "slide SoundSlider 0.5", "show", "press LanguageFrench", "press BookBack", "wait 2");
 		Assert.Contains("BloodOn: [x] Blood", output);
@@ -64,7 +64,7 @@ public class TableTests
 	[Fact]
 	public void BookShowsHelpStatsAndCredits()
 	{
-		string output = new Play().Save(Seen, "TotalInvadersKilled=12", "LongestTimeKingTomb=300").Run(Play.ToTable, "press Book", "wait 2", "press HelpStats", "wait 1.5", "show",
+		string output = new Play().Save(MenuTutorialSeen, "TotalInvadersKilled=12", "LongestTimeKingTomb=300").Run(Play.ToTable, "press Book", "wait 2", "press HelpStats", "wait 1.5", "show",
 			"press HelpBack", "wait 1.5", "press Credits", "wait 1.5", "show", "press Studio");
 		// The longest time alive is taken over all nine areas.
 		Assert.Contains("Stats: 0:00 / 12 / 5:00 /", output);
@@ -75,7 +75,7 @@ public class TableTests
 	[Fact]
 	public void ResetCampaignStartsTheQuestsOver()
 	{
-		string output = new Play().Save(Seen, "CrossesCollected=5", "UnlockedBurningSands=1", "UnveiledBurningSands=1").Run(Play.ToTable, Play.QuestPage,
+		string output = new Play().Save(MenuTutorialSeen, "CrossesCollected=5", "UnlockedBurningSands=1", "UnveiledBurningSands=1").Run(Play.ToTable, Play.QuestPage,
 			"press QuestsBack", "wait 1.5", "press Options", "wait 2", "press ResetCampaign", "show", "press ResetYes", "press OptionsBack", "wait 2",
 			"press Quests", "wait 1.5", "show", "press BookBack", "wait 2", "press BurningSandsButton", "show");
 		Assert.Contains("QuestRank: Current rank: / Squire", output);
@@ -87,7 +87,7 @@ public class TableTests
 	[Fact]
 	public void MapRefusesLockedAndUndiscoveredAreasAndTravelsToOpenOnes()
 	{
-		Play play = new Play().Save(Seen, "Gold=150", "UnlockedBurningSands=1", "UnveiledBurningSands=1", "MaxDistanceBurningSands=420",
+		Play play = new Play().Save(MenuTutorialSeen, "Gold=150", "UnlockedBurningSands=1", "UnveiledBurningSands=1", "MaxDistanceBurningSands=420",
 			"MostEnemiesKilledBurningSands=17", "LongestTimeBurningSands=95", "HighScoreBurningSands=3100");
 		string output = play.Run(Play.ToTable, "press LockedLandButton", "show", "wait 3.5", "press FrostWindPassButton", "show", "wait 3.5",
 			"press BurningSandsButton", "wait 2", "show", "press TravelYes", "show", "wait 2");
@@ -103,7 +103,7 @@ public class TableTests
 	[Fact]
 	public void MapRefusesTravelWithoutGoldUnlessACaravanGoes()
 	{
-		string output = new Play().Save(Seen, "Gold=50", "UnlockedBurningSands=1", "UnveiledBurningSands=1", "UnlockedFrostWind=1", "UnveiledFrostWind=1",
+		string output = new Play().Save(MenuTutorialSeen, "Gold=50", "UnlockedBurningSands=1", "UnveiledBurningSands=1", "UnlockedFrostWind=1", "UnveiledFrostWind=1",
 			"CaravanFrostWind=1").Run(Play.ToTable, "press BurningSandsButton", "wait 2", "show", "press TravelYes", "wait 1", "press TravelNo", "wait 2",
 			"press FrostWindPassButton", "wait 2", "show", "press TravelYes", "wait 2");
 		Assert.Contains("MapUndertext: You need 100 gold to travel to Burning Sands.", output);
@@ -115,7 +115,7 @@ public class TableTests
 	[Fact]
 	public void NewlyUnlockedAreaIsRevealed()
 	{
-		Play play = new Play().Save(Seen, "Gold=150", "UnlockedBurningSands=1");
+		Play play = new Play().Save(MenuTutorialSeen, "Gold=150", "UnlockedBurningSands=1");
 		string output = play.Run(Play.ToTable, "wait 3", "show", "press RevealYes", "wait 4");
 		Assert.Contains("RevealText: A new battlefield awaits: / Burning Sands!", output);
 		Assert.Contains("[scene] LoadScreen_Static", output);
@@ -125,7 +125,7 @@ public class TableTests
 	[Fact]
 	public void EquipmentScreenOpensWithItsTutorialOnceAndGoesBack()
 	{
-		Play play = new Play().Save(Seen);
+		Play play = new Play().Save(MenuTutorialSeen);
 		string output = play.Run(Play.ToTable, "press Inventory", "wait 2", "show", "press EquipmentTutorialOk", "press EquipmentBack", "wait 2", "show");
 		Assert.Contains("EquipmentTutorialText:", output);
 		Assert.DoesNotContain("SpinMaster", Play.LastShow(output));
@@ -135,7 +135,7 @@ public class TableTests
 	[Fact]
 	public void RestorePurchasesRestoresNothingAndHelpCanBeShownAgain()
 	{
-		Play play = new Play().Save(Seen);
+		Play play = new Play().Save(MenuTutorialSeen);
 		string output = play.Run(Play.ToTable, "press Book", "wait 2", "press Options", "wait 2", "press RestorePurchases", "show", "press RestoreOk",
 			"show", "press ReenableHelp");
 		Assert.Contains("RestoreText:", output);
@@ -146,7 +146,7 @@ public class TableTests
 	[Fact]
 	public void RewardedAdPopupClosesWithNoAdvert()
 	{
-		string output = new Play().Save(Seen).Run(Play.ToTable, "press FreeGem", "show", "press WatchAd", "show");
+		string output = new Play().Save(MenuTutorialSeen).Run(Play.ToTable, "press FreeGem", "show", "press WatchAd", "show");
 		Assert.Contains("VungleOffer: Watch a video to earn ONE gem?", output);
 		Assert.DoesNotContain("VungleOffer", Play.LastShow(output));
 	}

@@ -22,7 +22,7 @@ public static partial class Scenes
 
 	static class LevelBuild
 	{
-		// Day scene names as MainSceneCamera.cs:199-246 and the map spell them, in QuestLevel order; the night scene adds "_night".
+		// Day scene names as MainSceneCamera.LoadDeathscreen and the map spell them, in QuestLevel order; the night scene adds "_night".
 		internal static readonly string[] scenes = { "CrowsLanding", "BurningSand", "FrostWind", "TitanSpine", "DragonsHold",
 			"HavensWood", "HellsBog", "KrakensReach", "KingTomb" };
 		internal static readonly string[] deathScenes = { "Deathscreen", "BurningSand_DeathScene", "FrostWind_DeathScene",
@@ -204,8 +204,8 @@ public static partial class Scenes
 
 			Scrolling(root, hero, night, area);
 			Build.Obj<PlayersManager>("PlayersManager");
-			Flyer(true, heroX + 25f);
-			Flyer(false, heroX + 35f);
+			RoamingLoot(true, heroX + 25f);
+			RoamingLoot(false, heroX + 35f);
 			Seal();
 			Host.RegisterAsset("ItemPrefabs/NewTomb1", Tomb());
 		}
@@ -534,7 +534,7 @@ public static partial class Scenes
 		}
 
 		// A crow flying over the path or a creature walking along it: scene loot that comes back after it is taken.
-		static void Flyer(bool crow, float x)
+		static void RoamingLoot(bool crow, float x)
 		{
 			GameObject go = At(Build.Obj(crow ? "Crow" : "Creature"), x, crow ? 4f : 0.3f, crow ? 1f : 2f);
 			Build.Rend(go);

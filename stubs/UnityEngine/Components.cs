@@ -177,7 +177,7 @@ namespace UnityEngine
 		public float pixelHeight { get { return pixelRect.height; } }
 		public float aspect { get { return pixelHeight > 0f ? pixelWidth / pixelHeight : 1f; } }
 
-		// Half the view's height at distance 1 (perspective) or in world units (orthographic).
+		// Half the view's height at that distance (perspective) or in world units (orthographic).
 		float HalfHeight(float distance)
 		{
 			return orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * distance;
@@ -390,10 +390,10 @@ namespace UnityEngine
 			named.name = newName;
 			named.length = clip.length;
 			named.wrapMode = clip.wrapMode;
-			List<AnimationClip> list = new List<AnimationClip>(m_Animations);
-			list.RemoveAll(c => c != null && c.name == newName);
-			list.Add(named);
-			m_Animations = list.ToArray();
+			List<AnimationClip> clips = new List<AnimationClip>(m_Animations);
+			clips.RemoveAll(c => c != null && c.name == newName);
+			clips.Add(named);
+			m_Animations = clips.ToArray();
 			if (states.TryGetValue(newName, out AnimationState s))
 			{
 				s.length = named.length;

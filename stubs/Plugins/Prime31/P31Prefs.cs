@@ -168,22 +168,22 @@ public static class P31Prefs
 	static void Save()
 	{
 		JsonObject root = new JsonObject();
-		JsonObject i = new JsonObject(), f = new JsonObject(), d = new JsonObject();
+		JsonObject intsJson = new JsonObject(), floatsJson = new JsonObject(), dictsJson = new JsonObject();
 		foreach (KeyValuePair<string, int> kv in ints)
 		{
-			i[kv.Key] = kv.Value;
+			intsJson[kv.Key] = kv.Value;
 		}
 		foreach (KeyValuePair<string, float> kv in floats)
 		{
-			f[kv.Key] = kv.Value;
+			floatsJson[kv.Key] = kv.Value;
 		}
 		foreach (KeyValuePair<string, JsonObject> kv in dicts)
 		{
-			d[kv.Key] = JsonNode.Parse(kv.Value.ToJsonString());
+			dictsJson[kv.Key] = JsonNode.Parse(kv.Value.ToJsonString());
 		}
-		root["ints"] = i;
-		root["floats"] = f;
-		root["dictionaries"] = d;
+		root["ints"] = intsJson;
+		root["floats"] = floatsJson;
+		root["dictionaries"] = dictsJson;
 		File.WriteAllText(FilePath, root.ToJsonString(new JsonSerializerOptions { WriteIndented = true }));
 	}
 }
